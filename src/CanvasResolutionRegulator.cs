@@ -1,0 +1,13 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class CanvasResolutionRegulator : MonoBehaviour
+{
+    private void Awake()
+    {
+        float resolutionRatio = (float)Screen.width / (float)Screen.height;
+        // Screens wider than 16:9 (about 1.7778) match height, and narrower ones match width, so
+        // the layout never overflows sideways.
+        this.GetComponent<CanvasScaler>().matchWidthOrHeight = resolutionRatio > 1.7777778f ? 1f : 0f;
+    }
+}
