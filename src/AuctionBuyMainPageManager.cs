@@ -110,6 +110,17 @@ public class AuctionBuyMainPageManager : MonoBehaviour
         auctionList.RemoveAt(position);
     }
 
+    /// <summary>
+    /// A single-item page has queued its auction: the queued auctions join the list, which is
+    /// drawn again.
+    /// </summary>
+    public void SingleAuctionDone()
+    {
+        auctionList.AddRange(auctionManager.StartRequestList);
+        auctionManager.StartRequestList.Clear();
+        PopulateMainPage();
+    }
+
     public void CloseAuctionMainPage()
     {
         auctionManager.QuitAuctionMainPagePopup();

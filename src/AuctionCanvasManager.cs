@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using Localization;
 
 /// <summary>
 /// Controls the auction monitor. It shows one page at a time (buy list, standard auction, storage
@@ -29,6 +30,11 @@ public class AuctionCanvasManager : MonoBehaviour
     [SerializeField] private AudioClip clockSound;
 
     private AuctionAdAsset currentAuctionAd;
+
+    /// <summary>
+    /// Auctions asked for by a single-item page, waiting for the buy list to take them.
+    /// </summary>
+    private List<NPCAssetInfo> startRequestList = new List<NPCAssetInfo>();
 
     /// <summary>
     /// Must be called before any other member. It caches the AudioSource and the ad whose auction
@@ -150,6 +156,30 @@ public class AuctionCanvasManager : MonoBehaviour
         PlayAlertSound();
         alertWindow.SetActive(true);
         alertWindow.GetComponent<AuctionAlertWindowManager>().Initialize(TextManager.GetAuctionWantToSellThisItemTitle(), TextManager.GetAuctionWantToSellThisItemDescription(), false, "SellItemOnAuction");
+    }
+
+    public void InfoItemPopup(IAuctionBuyPageManager page)
+    {
+        PlayAlertSound();
+        alertWindow.SetActive(true);
+        alertWindow.GetComponent<AuctionAlertWindowManager>().Initialize(LocalizationService.Instance.GetTextByKey("auctionInfoItemTitle"), LocalizationService.Instance.GetTextByKey("auctionInfoItemDescription"));
+    }
+
+    public void ExpertAcquireItemPopup(IAuctionBuyPageManager page)
+    {
+        PlayAlertSound();
+        alertWindow.SetActive(true);
+        alertWindow.GetComponent<AuctionAlertWindowManager>().Initialize(LocalizationService.Instance.GetTextByKey("auctionExpertAcquireItemTitle"), LocalizationService.Instance.GetTextByKey("auctionExpertAcquireItemDescription"));
+    }
+
+    public void AddNewItemAuctionToStartRequestList(NPCAssetInfo auctionInfo)
+    {
+        startRequestList.Add(auctionInfo);
+    }
+
+    public List<NPCAssetInfo> StartRequestList
+    {
+        get { return startRequestList; }
     }
 
     private void SellItemOnAuction()

@@ -2,13 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-/// <summary>
-/// Static service that picks the day's special encounter, checks dialogue choice conditions and
-/// applies choice effects; all state lives on GameManager.Instance.Game, ShopManager and NPCQueue,
-/// so every method assumes those singletons already exist.
-/// </summary>
-public class EncounterService
-{
 
     public enum EncounterConditionKey
     {
@@ -100,6 +93,13 @@ public class EncounterService
         RESOLVE_POLICE_PATROL_OK,
         RESOLVE_POLICE_PATROL_REMOVED
     }
+/// <summary>
+/// Static service that picks the day's special encounter, checks dialogue choice conditions and
+/// applies choice effects; all state lives on GameManager.Instance.Game, ShopManager and NPCQueue,
+/// so every method assumes those singletons already exist.
+/// </summary>
+public class EncounterService
+{
 
 
     public const int DAYS_WITHOUT_ENCOUNTERS = 1;
@@ -367,11 +367,11 @@ public class EncounterService
                         return false;
                     break;
                 case EncounterConditionKey.MIN_LEVEL:
-                if (GameManager.Instance.Game.Level < int.Parse(value)) 
+                if ((int)GameManager.Instance.Game.Level < int.Parse(value)) 
                     return false;
                 break;
                 case EncounterConditionKey.MAX_LEVEL:
-                if (GameManager.Instance.Game.Level > int.Parse(value)) 
+                if ((int)GameManager.Instance.Game.Level > int.Parse(value)) 
                     return false;
                 break;
                 // A key with no case here, including NONE, throws rather than passing. A condition
@@ -405,9 +405,9 @@ public class EncounterService
             case DialogueChoiceConditionKey.HAS_NO_FAKES:
                 return !ShopManager.Instance.HasKnownFakesInInventory();
             case DialogueChoiceConditionKey.MIN_LEVEL:
-                return GameManager.Instance.Game.Level >= int.Parse(value);          
+                return (int)GameManager.Instance.Game.Level >= int.Parse(value);          
             case DialogueChoiceConditionKey.MAX_LEVEL:
-                return GameManager.Instance.Game.Level <= int.Parse(value);
+                return (int)GameManager.Instance.Game.Level <= int.Parse(value);
             case DialogueChoiceConditionKey.HAS_EPIC_ITEMS:
                 return ShopManager.Instance.HasItemInInventoryWithRarity(Rarity.EPIC);    
             case DialogueChoiceConditionKey.HAS_NO_EPIC_ITEMS:

@@ -280,7 +280,7 @@ public class InventoryItemRecord : MonoBehaviour {
                 // lock the item
                 // tip starts -> lock item
                 if (!OptionsService.IsTutorialTipHidden(TutorialTip.LOCK_ITEM)) {
-                    Instantiate(AssetBundleManager.Instance.GetTutorialWindow()).GetComponent<TutorialWindowCanvas>().Initialize(TutorialTip.LOCK_ITEM, showOnlyOnce: true);
+                    Instantiate(AssetBundleManager.Instance.GetTutorialWindow()).GetComponent<TutorialWindowCanvas>().Initialize(TutorialTip.LOCK_ITEM, true);
                 }
                 //tip ends -> lock item
                 inventoryItem.Locked = true;

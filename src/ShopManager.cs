@@ -465,7 +465,7 @@ public class ShopManager : MonoBehaviour
     }
 
     //Buying
-    public void AddItem(Item item, int pricePaid, int estimatedPrice, bool identifiedAsCounterfeit)
+    public void AddItem(Item item, int pricePaid, int estimatedPrice, bool identifiedAsCounterfeit = false)
     {
         InventoryItem inventoryItem = new InventoryItem();
         inventoryItem.Item = item;

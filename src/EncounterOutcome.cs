@@ -1,0 +1,68 @@
+/// <summary>
+/// Story outcomes the player collects through encounters; the encounter and dialogue data name
+/// them as text. EncounterOutcomeMethods.IsVisibleToPlayer sorts each of them into the outcomes the
+/// player's story lists and the internal story flags.
+/// </summary>
+public enum EncounterOutcome
+{
+    // Police
+    POLICE1_OK,
+    POLICE2_PAID,
+    POLICE2_NOT_PAID,
+    POLICE3_LAWYER,
+    POLICE3_PAID,
+    POLICE4_OK,
+    POLICE_FAKE_AGREEMENT_OK,
+    POLICE_FAKE_AGREEMENT_KO,
+    POLICE_PROTECTION_OK,
+    POLICE_PROTECTION_KO,
+    POLICE_PATROL_OK,
+    POLICE_PATROL_KO,
+    POLICE_PATROL_REMOVED,
+    POLICE_PATROL_NOT_REMOVED,
+    NO_MORE_POLICE_PATROL,
+
+    // Mafia
+    MAFIA1_OK,
+    MAFIA_BOSS1,
+    MAFIA_BOSS2,
+    MAFIA_BOSS3,
+    MAFIA_BOSS_FAKE,
+    MAFIA_MAKE_DECISION_OK,
+    MAFIA_MAKE_DECISION_KO,
+    MAFIA_FAKE_TRAFFIC_OK,
+    MAFIA_FAKE_TRAFFIC_KO,
+    BOSS3_PAID,
+    NO_MORE_MAFIA_PROTECTION,
+    STOP_MAFIA_BY_POLICE,
+    FIGHT_DA_BOSS,
+    BOSS_IN_JAIL,
+    BOSS_IN_JAIL_DESCRIPTION,
+    BOSS_NO_MORE_IN_JAIL,
+    POLICE_BOSS_AGREEMENT_OK,
+    POLICE_BOSS_AGREEMENT_KO,
+
+    // Respectable dealers
+    RESPECTABLE_PRIZE_OK,
+    RESPECTABLE_PRIZE_KO,
+
+    // Randal
+    RANDAL_LEVEL2,
+    RANDAL_LEVEL2_PRIZE,
+    RANDAL_FAKE_RECON,
+    RANDAL_FAKE_RECON_PRIZE,
+    RANDAL_LEVEL4,
+    RANDAL_LEVEL4_PRIZE,
+    RANDAL_EPIC_ITEM,
+    RANDAL_EPIC_ITEM_PRIZE,
+    RANDAL_LEGENDARY_ITEM,
+    RANDAL_LEGENDARY_ITEM_PRIZE,
+    RANDAL_MYTHIC_ITEM,
+    RANDAL_MYTHIC_ITEM_PRIZE,
+    RANDAL_LEVEL6,
+    RANDAL_LEVEL6_PRIZE,
+    RANDAL_LEVEL9,
+    RANDAL_LEVEL9_PRIZE,
+    RANDAL_TURRETS_INSTALLED,
+    RANDAL_TURRETS_NOT_INSTALLED
+}

@@ -1,0 +1,47 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>A fresh run of the game through the console host: a new world, its own data folder, the
+/// repo root as working directory (as the host runs), the player's actions as typed lines.</summary>
+public sealed class HostRun
+{
+    public readonly StringWriter Output = new StringWriter();
+    public readonly Player Player;
+    public readonly string DataPath;
+
+    public static string RepoRoot
+    {
+        get
+        {
+            string dir = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "Game.sln"))) dir = Path.GetDirectoryName(dir);
+            return dir;
+        }
+    }
+
+    public HostRun(string platform = "pc", bool editor = false, string dataPath = null, Action beforeStart = null)
+    {
+        Directory.SetCurrentDirectory(RepoRoot);
+        EngineHost.Reset();
+        Debug.PrintLogs = false;
+        DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "hostrun-" + Guid.NewGuid().ToString("N"));
+        Application.persistentDataPath = DataPath;
+        Application.platform = Program.Platform(platform);
+        Application.isEditor = editor;
+        beforeStart?.Invoke();
+        Player = new Player(Output);
+        Player.Start();
+    }
+
+    public HostRun Do(params string[] lines)
+    {
+        foreach (string line in lines) Player.Do(line);
+        return this;
+    }
+
+    public string Scene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }
+}
