@@ -13,15 +13,10 @@ public sealed class HostRun
     public readonly Player Player;
     public readonly string DataPath;
 
-    public static string RepoRoot
-    {
-        get
-        {
-            string dir = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "Game.sln"))) dir = Path.GetDirectoryName(dir);
-            return dir;
-        }
-    }
+    /// <summary>The checkout this file was built from (tests/ is one level below its root).</summary>
+    public static string RepoRoot { get { return Path.GetDirectoryName(Path.GetDirectoryName(ThisFile())); } }
+
+    private static string ThisFile([System.Runtime.CompilerServices.CallerFilePath] string path = "") { return path; }
 
     public HostRun(string platform = "pc", bool editor = false, string dataPath = null, Action beforeStart = null)
     {
