@@ -463,6 +463,8 @@ public static partial class Scenes
         // The scene fader (LevelManager): it covers the screen, FadeDone lets LevelManager load, and on
         // arrival ("fadeIn", set in OnLevelWasLoaded) it uncovers and removes itself.
         AnimatorController fader = new AnimatorController();
+        // FaderCanvass waits for "fadeOut" to clear before loading, so it starts set.
+        fader.Defaults["fadeOut"] = true;
         fader.State("FadeOut", 0.5f).Event("FadeDone").To("FadeIn", false, "fadeIn");
         fader.State("FadeIn", 0.5f).Event("ExecuteDestroy");
         Animator.Controllers["FaderCanvass"] = fader;

@@ -1,6 +1,7 @@
 // The console host: does the part Unity's player does and no more. It builds each scene the game loads
 // (Scenes.cs), runs the frame loop, and reads the player's actions, one a line, from standard input or a
-// file. Options: --platform pc|android|ios (default pc), --editor, --data DIR (persistent data), --quiet.
+// file. Options: --platform pc|android|ios (default pc), --editor, --data DIR (persistent data), --quiet,
+// --set Type.field=value (an inspector value, set on that scene component before it wakes; repeatable).
 using System;
 using System.IO;
 using UnityEngine;
@@ -18,6 +19,7 @@ public static class Program
                 case "--editor": Application.isEditor = true; break;
                 case "--data": Application.persistentDataPath = Path.GetFullPath(args[++i]); break;
                 case "--quiet": Debug.PrintLogs = false; break;
+                case "--set": Scenes.InspectorValues.Add(args[++i]); break;
                 default: input = new StreamReader(args[i]); break;
             }
         }

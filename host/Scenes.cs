@@ -29,11 +29,34 @@ public static partial class Scenes
         ["EA_Credits"] = Credits,
     };
 
+    /// <summary>Inspector values from the command line ("Type.field=value"), set on the scene's
+    /// components of that type before they wake, as the editor's saved scene would hold them.</summary>
+    public static readonly List<string> InspectorValues = new List<string>();
+
     /// <summary>Builds the named scene (EngineHost.SceneBuilder).</summary>
     public static void Build(string scene)
     {
         if (Table.TryGetValue(scene, out Action build)) build();
         else Console.WriteLine("[host] scene " + scene + " is not in the host's table");
+        foreach (string setting in InspectorValues)
+        {
+            int dot = setting.IndexOf('.'), eq = setting.IndexOf('=');
+            string type = setting.Substring(0, dot), field = setting.Substring(dot + 1, eq - dot - 1);
+            foreach (GameObject go in EngineHost.AllObjects())
+                foreach (Component c in go.GetComponents<Component>())
+                    if (c.GetType().Name == type)
+                        SceneWiring.Set(c, field, Player.Convert(setting.Substring(eq + 1), FieldType(c.GetType(), field)));
+        }
+    }
+
+    private static Type FieldType(Type type, string field)
+    {
+        for (Type t = type; t != null; t = t.BaseType)
+        {
+            var f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+            if (f != null) return f.FieldType;
+        }
+        throw new MissingFieldException(type.Name, field);
     }
 
     /// <summary>The managers the game keeps alive through every scene (each keeps itself with DontDestroyOnLoad).</summary>

@@ -234,7 +234,7 @@ public class PCManager
 
     /// <summary>
     /// Commons and uncommons can always be estimated; rarer items need more competence, so the
-    /// expert's 8 reaches legendaries and only 9 reaches mythics.
+    /// expert's 8 reaches legendaries, 9 reaches mythics and only the maximum reaches eternities.
     /// </summary>
     private static int GetCompetenceNeededForRarity(Rarity rarity)
     {
@@ -248,6 +248,8 @@ public class PCManager
                 return 6;
             case Rarity.MYTHIC:
                 return 9;
+            case Rarity.ETERNITY:
+                return PC.MAXIMUM_SKILL_VALUE;
             default:
                 return 0;
         }

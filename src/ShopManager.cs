@@ -62,7 +62,7 @@ public class ShopManager : MonoBehaviour
     {
         BaseShop shop = DatabaseManager.Instance.GetDataService().FindBaseShop(STARTING_SHOP_ID);
         GameManager.Instance.Game.Shop.BaseShop = shop;
-        // A new game starts with zero cash; the starting stock is its only value.
+        // 0 asks for the difficulty's starting money (see Game.InitializeCash).
         GameManager.Instance.Game.InitializeCash(0);
         GameManager.Instance.Game.Shop.InventoryList = GenerateStartingItemList();
     }

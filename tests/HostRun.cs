@@ -27,6 +27,8 @@ public sealed class HostRun
         Application.persistentDataPath = DataPath;
         Application.platform = Program.Platform(platform);
         Application.isEditor = editor;
+        // SaveService keeps the first data folder it sees for the process, as the engine's is fixed for one.
+        typeof(SaveService).GetField("_persistentDataPaths", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
         beforeStart?.Invoke();
         Player = new Player(Output);
         Player.Start();
