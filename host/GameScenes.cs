@@ -86,6 +86,10 @@ public static partial class Scenes
         Controllers();
         GameObject.Find("LevelManager")?
             .Wire("LevelManager", "faderCanvasPrefab", Prefab("FaderCanvass", "FaderCanvass", "Animator"));
+        // The connectivity check pings this machine, not the outside addresses the script defaults to.
+        GameObject.Find("ConnectivityCheckerManager")?
+            .Wire("ConnectivityCheckerManager", "primaryPingAddress", "127.0.0.1")
+            .Wire("ConnectivityCheckerManager", "secondaryPingAddress", "127.0.0.1");
         GameObject.Find("AssetBundleManager")?
             .Wire("AssetBundleManager", "genericWindowPrefab", Prefab("GenericWindowCanvas", "AudioSource", "GenericWindow"))
             .Wire("AssetBundleManager", "genericBigWindowPrefab", Prefab("GenericBigWindowCanvas", "AudioSource", "GenericWindow"))
@@ -190,7 +194,8 @@ public static partial class Scenes
             slider.maxValue = 5;
         }
         Root("PointsLeft", "Text");
-        GameObject nickname = Root("Nickname", "InputField", "InputFieldAddOn");
+        // A plain input field (InputFieldAddOn belongs to the counter offer: it reads a number).
+        GameObject nickname = Root("Nickname", "InputField");
         nickname.GetComponent<InputField>().textComponent = Child(nickname, "Text", "Text").GetComponent<Text>();
     }
 
@@ -214,8 +219,14 @@ public static partial class Scenes
             GameObject slots = Child(showed, district.Item1);
             for (int i = 1; i <= district.Item2; i++) Child(slots, "Item" + i, "SpriteRenderer", "InventoryItemPosition");
         }
-        Child(shop, "HolidayLights", "HolidayContentManager")
+        GameObject lights = Child(shop, "HolidayLights", "HolidayContentManager")
             .Wire("HolidayContentManager", "position", EnumValue("HolidayContentPosition", "MAIN_GAME_BACKGROUND"));
+        // Each holiday's string of bulbs (HolidayContentManager shows the sheet's frames on them in turn).
+        foreach (string holiday in new[] { "XMAS", "EASTER", "SUMMER", "HALLOWEEN" })
+        {
+            GameObject bulbs = Child(lights, holiday);
+            for (int i = 1; i <= 3; i++) Child(bulbs, "Bulbs" + i, "SpriteRenderer");
+        }
 
         // The counter: the table (found by name), the item on it and the item sheet.
         GameObject table = Root("ShopTable", "Image");
@@ -342,16 +353,20 @@ public static partial class Scenes
             pcSkills.Wire("PCSkillsManager", skill.ToLowerInvariant() + "Value",
                 Part(pcSkills, skill + "Value", "Text").Tagged(skill.ToUpperInvariant()));
 
+        // An employee's row: EmployeeStopTaskWindowCanvas finds its task progress by name.
+        GameObject employeeRecord = Prefab("EmployeeRecord", "EmployeeRecord", "HelpButton").Tagged("TaccuinoRecord");
+        employeeRecord.Wire("EmployeeRecord", "underTaskElements", Part(employeeRecord, "TaskElements"));
+
         notebook
             .Wire("TaccuinoWindowCanvas", "page1", Child(notebook, "ElementPosition1"))
             .Wire("TaccuinoWindowCanvas", "page2", Child(notebook, "ElementPosition2"))
             .Wire("TaccuinoWindowCanvas", "tableGameInfo", tableInfo)
             .Wire("TaccuinoWindowCanvas", "startDayCanvas", startDay)
-            .Wire("TaccuinoWindowCanvas", "employeeRecordPrefab", Prefab("EmployeeRecord", "EmployeeRecord", "HelpButton").Tagged("TaccuinoRecord")
+            .Wire("TaccuinoWindowCanvas", "employeeRecordPrefab", employeeRecord
                 .Wire("EmployeeRecord", "EmployeeFireWindowPrefab", Prefab("EmployeeFireWindowCanvas", "EmployeeFireWindowCanvas"))
                 .Wire("EmployeeRecord", "EmployeeStopTaskWindowPrefab", Prefab("EmployeeStopTaskWindowCanvas", "EmployeeStopTaskWindowCanvas")))
             .Wire("TaccuinoWindowCanvas", "itemRecordPrefab", Prefab("InventoryItemRecord", "InventoryItemRecord", "AudioSource").Tagged("TaccuinoRecord")
-                .Wire("InventoryItemRecord", "taskWindowPrefab", Prefab("TaskWindowCanvas", "TaskWindow"))
+                .Wire("InventoryItemRecord", "taskWindowPrefab", TaskWindowPrefab())
                 .Wire("InventoryItemRecord", "trashItemWindowPrefab", Prefab("TrashItemWindowCanvas", "AudioSource", "TrashItemWindowCanvas")))
             .Wire("TaccuinoWindowCanvas", "pcInfoPrefab", Prefab("PCInfo", "PCInfo", "HelpButton").Tagged("TaccuinoRecord"))
             .Wire("TaccuinoWindowCanvas", "pcSkillsPrefab", pcSkills)
@@ -361,6 +376,14 @@ public static partial class Scenes
             .Wire("TaccuinoWindowCanvas", "listEmptyPrefab", Prefab("ListEmpty", "Text").Tagged("TaccuinoRecord"));
         // Opened by the notebook buttons (GameInfo, TableGameInfo), which switch it on.
         notebook.Inactive();
+    }
+
+    /// <summary>The job window of an item: TaskWindow greys out the first Button under its frame, its TaskButton.</summary>
+    private static GameObject TaskWindowPrefab()
+    {
+        GameObject window = Prefab("TaskWindowCanvas", "TaskWindow");
+        Part(Part(window, "GenericWindow"), "TaskButton", "Button");
+        return window;
     }
 
     /// <summary>The end of the day (EndDayManager finds "WeeklyStats" by name in its Awake).</summary>
@@ -373,6 +396,9 @@ public static partial class Scenes
         GameObject weekly = Child(canvas, "WeeklyStats");
         Child(weekly, "CloudSaveButton", "Button");
         Child(weekly, "LeaderboardsButton", "Button");
+        // The week's figures are on the weekly panel, hidden with it on the other days.
+        foreach (string stat in new[] { "Profit", "Expense", "Balance", "Sells", "Purchases", "Customers", "Costs" })
+            canvas.Wire("EndDayManager", "weekly" + stat + "Text", Child(weekly, "weekly" + stat + "Text", "Text"));
         return canvas;
     }
 
@@ -397,7 +423,7 @@ public static partial class Scenes
             .Wire("AuctionCanvasManager", "buyMainPage", Part(canvas, "BuyMainPage", "AuctionBuyMainPageManager"))
             .Wire("AuctionCanvasManager", "buyAuctionPage", Part(canvas, "BuyAuctionPage", "AuctionPageManager", "AudioSource"))
             .Wire("AuctionCanvasManager", "buyStorageMainPage", storageList)
-            .Wire("AuctionCanvasManager", "buyStorageAuctionPage", Part(canvas, "BuyStorageAuctionPage", "AuctionPageManager", "AudioSource", "StorageAuctionDoor"))
+            .Wire("AuctionCanvasManager", "buyStorageAuctionPage", Part(canvas, "BuyStorageAuctionPage", "AuctionPageManager", "AudioSource", "StorageAuctionDoor", "Animator"))
             .Wire("AuctionCanvasManager", "sellMainPage", Part(canvas, "SellMainPage", "AuctionSellMainPageManager"))
             .Wire("AuctionCanvasManager", "alertWindow", Part(canvas, "AlertWindow", "AuctionAlertWindowManager"));
     }
@@ -480,6 +506,8 @@ public static partial class Scenes
         // the exit clip clears the sign and opens the shop. Initialize clears "exit" for the next day.
         AnimatorController journal = new AnimatorController();
         // ("exit" is checked first, so the sign always opens the shop.)
+        // "move" is a trigger (GameInfo sets it so); the notebook's SetBool on it sets the trigger.
+        journal.Triggers.Add("move");
         journal.State("PopIn", 0.5f, Behaviours("StartDayPopupIn")).To("Exit", false, "exit").To("Away", true, "move");
         journal.State("Away", 0.5f).To("Exit", false, "exit").To("PopIn", true, "move");
         journal.State("Exit", 0.5f).Event("ClearCartello").Event("OpenShop").To("PopIn", false, "!exit");
@@ -571,6 +599,11 @@ public static partial class Scenes
         AnimatorController brainwash = new AnimatorController();
         brainwash.State("Brainwash", 2f).Event("Autokill");
         Animator.Controllers["BrainwashCanvas"] = brainwash;
+
+        // The storage auction page opens on the unit's door; the door clip ends with its sound.
+        AnimatorController storageDoor = new AnimatorController();
+        storageDoor.State("OpenDoor", 1f).Event("PlayStorageDoorSound");
+        Animator.Controllers["BuyStorageAuctionPage"] = storageDoor;
     }
 
     #endregion

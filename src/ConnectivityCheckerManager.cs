@@ -10,9 +10,9 @@ public class ConnectivityCheckerManager : MonoBehaviour {
     // When this flag is false, a missing connection is treated as mandatory
     private const bool ALLOW_CARRIER_DATA_NETWORK = true;
 
-    // First ping is done to 8.8.8.8 (Google DNS), if there is not connection, 8.8.4.4 will be tried instead
-    private const string PRIMARY_PING_ADDRESS = "8.8.8.8";
-    private const string SECONDARY_PING_ADDRESS = "8.8.4.4";
+    // First ping is done to the primary address (8.8.8.8, Google DNS), if there is not connection, the secondary (8.8.4.4) will be tried instead
+    [SerializeField] private string primaryPingAddress = "8.8.8.8";
+    [SerializeField] private string secondaryPingAddress = "8.8.4.4";
 
     // How many seconds to wait before considering the ping not successful
     private const float PING_TIMEOUT = 5.0f;
@@ -145,7 +145,7 @@ public class ConnectivityCheckerManager : MonoBehaviour {
             return;
         }
 
-        ping = new Ping(tryOnPrimary ? PRIMARY_PING_ADDRESS : SECONDARY_PING_ADDRESS);
+        ping = new Ping(tryOnPrimary ? primaryPingAddress : secondaryPingAddress);
         pingStartTime = Time.time;
     }
 

@@ -322,8 +322,9 @@ public class NPCBaloon : MonoBehaviour
                 continue;
             }
             shownChoices[choice.ButtonOrder] = choice;
-            button.GetComponentInChildren<Text>().text = LocalizationService.Instance.GetTextByKey(choice.TextKey);
+            // Shown first: an inactive button's label is not found.
             ShowButton(button);
+            button.GetComponentInChildren<Text>().text = LocalizationService.Instance.GetTextByKey(choice.TextKey);
         }
     }
 

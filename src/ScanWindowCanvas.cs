@@ -89,7 +89,7 @@ public class ScanWindowCanvas : MonoBehaviour
         }
 
         // take sprites from scaled npc
-        path = (npc.Info.Npc.Generality.Sex == Sex.Female ? "Appearance/Male/" : "Appearance/Female/");
+        path = (npc.Info.Npc.Generality.Sex == Sex.Female ? "Appearance/Female/" : "Appearance/Male/");
 
         // NB : here we access the child in order to not make use of the already existing classes in order to maintain independency between whole project and npc windows
         body.sprite = npc.gameObject.transform.Find(path + "Body").GetComponent<SpriteRenderer>().sprite;

@@ -17,7 +17,7 @@ public class TestShopTable : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Item ids are assumed to run from 1 to the number of base items.
+        // Steps through the base items in table order, 1 to their number (their ids have gaps).
         maxItems = DatabaseManager.Instance.GetDataService().FindAllBaseItem().Count;
         body = transform.Find("ItemAsset/Body").GetComponent<Image>();
         shadow = transform.Find("ItemAsset/ShadowMask/Shadow").GetComponent<Image>();
@@ -41,7 +41,7 @@ public class TestShopTable : MonoBehaviour
             itemId = maxItems;
         }
 
-        var item = DatabaseManager.Instance.GetDataService().FindBaseItem(itemId);
+        var item = DatabaseManager.Instance.GetDataService().FindAllBaseItem()[itemId - 1];
         Sprite sprite = AssetBundleManager.Instance.GetItemSprite(item.SpriteName);
         body.sprite = sprite;
         shadow.sprite = sprite;
