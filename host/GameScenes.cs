@@ -95,7 +95,7 @@ public static partial class Scenes
             .Wire("AssetBundleManager", "genericBigWindowPrefab", Prefab("GenericBigWindowCanvas", "AudioSource", "GenericWindow"))
             .Wire("AssetBundleManager", "tutorialWindowPrefab", Prefab("TutorialWindowCanvas", "AudioSource", "TutorialWindowCanvas"))
             .Wire("AssetBundleManager", "rateUsWindowPrefab", Prefab("RateUsWindowCanvas", "AudioSource", "RateUsWindowCanvas"))
-            .Wire("AssetBundleManager", "goPremiumWindowPrefab", Prefab("GoPremiumWindowCanvas", "AudioSource", "GoPremiumWindowCanvas"));
+            .Wire("AssetBundleManager", "goPremiumWindowPrefab", GoPremiumWindowPrefab());
     }
 
     #endregion
@@ -125,6 +125,14 @@ public static partial class Scenes
     private static GameObject InfiniteModeWindowPrefab()
     {
         return Prefab("InfiniteModeWindowCanvas", "GenericWindow", "InfiniteModeWindowCanvas");
+    }
+
+    /// <summary>The paid version's window: its buy button opens the store page (GetPaidVersionButton.GoPremiumMainWindow).</summary>
+    private static GameObject GoPremiumWindowPrefab()
+    {
+        GameObject window = Prefab("GoPremiumWindowCanvas", "AudioSource", "GoPremiumWindowCanvas");
+        Part(Part(window, "GenericWindow"), "BuyFullButton", "Button", "GetPaidVersionButton");
+        return window;
     }
 
     /// <summary>The connection-problem window of the ads (its close button counts down on its own).</summary>

@@ -67,7 +67,7 @@ public static partial class Scenes
             Root(manager, manager);
     }
 
-    private static Type TypeOf(string name)
+    public static Type TypeOf(string name)
     {
         return Game.GetTypes().FirstOrDefault(t => t.Name == name) ?? typeof(GameObject).Assembly.GetTypes().FirstOrDefault(t => t.Name == name);
     }
