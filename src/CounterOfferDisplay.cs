@@ -95,6 +95,8 @@ public class CounterOfferDisplay : MonoBehaviour
                 // at once.
                 yield return new WaitWhile(() => incrementOfferButton && Time.time - lastLoopTime < GetSecondsToWait(i + 1));
             }
+            // Held at the limit, it waits for the release: a WaitUntil already met does not wait a frame.
+            yield return new WaitWhile(() => incrementOfferButton);
         }
     }
 
@@ -118,6 +120,7 @@ public class CounterOfferDisplay : MonoBehaviour
                 ExecuteOfferUpdate(false);
                 yield return new WaitWhile(() => decrementOfferButton && Time.time - lastLoopTime < GetSecondsToWait(i + 1));
             }
+            yield return new WaitWhile(() => decrementOfferButton);
         }
     }
 
