@@ -33,10 +33,15 @@ public class ShareManager : MonoBehaviour {
     }
 
     private void ShareGameLink(ShareType shareType) {
-        SteamScreenshots.TriggerScreenshot();
+        ShareScreenshot(shareType);
     }
 
+    // The phones share through their share sheet (NativeShare), the PC through the Steam overlay.
     private void ShareScreenshot(ShareType shareType) {
+        if (Utils.IsMobilePlatformOrTarget()) {
+            StartCoroutine(IEShareScreenshot(shareType));
+            return;
+        }
         SteamScreenshots.TriggerScreenshot();
     }
 
