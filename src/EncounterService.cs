@@ -563,6 +563,7 @@ public class EncounterService
                     // Items are generated up to RARE rarity, each with the player's own price
                     // estimate attached.
                     Item newItem = ItemGeneratorService.generateNewItemOfMaxRarity(GameManager.Instance.Game.Level, Rarity.RARE);
+                    GameManager.Instance.Game.Pay(buyingPrice);
                     ShopManager.Instance.AddItem(newItem, buyingPrice, PCManager.Instance.EstimatePriceForItem(newItem));
                 }
                 break;

@@ -359,6 +359,7 @@ public static class Utils
     /// </summary>
     public static void OpenPremiumURL(string medium)
     {
+        AnalyticsService.GoPremium(medium);
         OpenURL(GlobalConstants.GetPremiumStoreURLWithMedium(medium));
     }
 

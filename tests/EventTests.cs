@@ -170,6 +170,17 @@ public class EventTests
         Assert.True(Game.HasCompletedEncounter(1));
         Assert.Equal(-1, Game.ActiveEncounterId);
         Assert.DoesNotContain(NPCQueue.Instance.VisibleCustomerQueue, n => n.Info.Npc.Type == NPCType.RECURRENT);
+
+        // Day 6, only the trader's encounter left: his two small boxes cost 1,000 x the level's factor in all.
+        foreach (Encounter other in DatabaseManager.Instance.GetDataService().FindAllEncounter()) if (other.Id != 35) Game.AddCompletedEncounter(other.Id);
+        run.Do("call MainGameDirector GoToEndDay", "wait 2", "call EndDayManager ContinueButton", "wait 2");
+        while (Game.Day < 6) run.Do("call GameManager StartNewDay");
+        Game.NextEncounterDay = Game.Day;
+        run.Do("call StartDayCanvass OpenButton");
+        Assert.Equal(EncounterNPC.MEXICAN_GUY, ToStoryCharacter(run).Info.Npc.EncounterNPC);
+        int cash = Game.Cash;
+        run.Do("call NPCBaloon ChoiceButton 1");
+        Assert.Equal(cash - Utils.GetCashByLevel(1000, Game.Level), Game.Cash);
     }
 
     [Fact]

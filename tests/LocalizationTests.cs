@@ -12,23 +12,29 @@ public class LocalizationTests
     private static readonly string LanguagesFolder = Path.Combine(HostRun.RepoRoot, "Assets", "Resources", "Localization");
 
     [Fact]
-    public void PickingALanguageChangesTheTextsAndIsKeptAfterARestart()
+    public void PickingALanguageChangesTheTextsAndIsKeptAfterARestartAndGivenToTheNextGame()
     {
         HostRun run = new HostRun();
         string english = TextManager.Continue();
 
         run.Do("call MainMenuManager ChangeLanguageButton", "wait 3");
         Assert.Equal("AB_Localization", run.Scene);
-        run.Do("call LocalizationCanvas ItButton", "call LocalizationCanvas XButton", "wait 3");
+        run.Do("call LocalizationCanvas ItButton");
+        Transform markers = GameObject.Find("LocalizationCanvas").transform;
+        Assert.True(markers.Find("itV").gameObject.activeSelf);
+        Assert.False(markers.Find("enV").gameObject.activeSelf);
+        run.Do("call LocalizationCanvas XButton", "wait 3");
 
         string italian = TextManager.Continue();
         Assert.Equal("AA_MainMenu", run.Scene);
         Assert.NotEqual(english, italian);
         Assert.DoesNotContain(LocalizationService.ERROR_KEY_PREFIX, italian);
 
-        new HostRun(dataPath: run.DataPath);
+        HostRun again = new HostRun(dataPath: run.DataPath);
         Assert.Equal("Italian", LocalizationService.Instance.Localization);
         Assert.Equal(italian, TextManager.Continue());
+        again.Do("wait 1", "call MainMenuManager StartGame false", "wait 1");
+        Assert.Equal("Italian", GameManager.Instance.Game.Language);
     }
 
     [Fact]

@@ -1,5 +1,4 @@
 using System.IO;
-using Localization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -136,26 +135,6 @@ public class NewGameTests
 
         Assert.Equal("BA_CharacterCustomization", run.Scene);
         Assert.Null(GameManager.Instance.Game.Pc.Nickname);
-    }
-
-    [Fact]
-    public void TheChosenLanguageIsKeptAndGivenToTheNextGame()
-    {
-        HostRun run = new HostRun("pc");
-        run.Do("wait 1", "call MainMenuManager ChangeLanguageButton", "wait 1");
-        Assert.Equal("AB_Localization", run.Scene);
-
-        run.Do("call LocalizationCanvas ItButton");
-        Transform markers = GameObject.Find("LocalizationCanvas").transform;
-        Assert.True(markers.Find("itV").gameObject.activeSelf);
-        Assert.False(markers.Find("enV").gameObject.activeSelf);
-        run.Do("call LocalizationCanvas XButton");
-        Assert.Equal("AA_MainMenu", run.Scene);
-
-        HostRun again = new HostRun("pc", dataPath: run.DataPath);
-        Assert.Equal("Italian", LocalizationService.Instance.Localization);
-        again.Do("wait 1", "call MainMenuManager StartGame false", "wait 1");
-        Assert.Equal("Italian", GameManager.Instance.Game.Language);
     }
 
     [Fact]

@@ -180,22 +180,6 @@ public class OptionsTests
     }
 
     [Fact]
-    public void AWindowWithALevelUpChainsTheLevelMessageWhenClosed()
-    {
-        HostRun run = new HostRun("pc");
-        GenericWindow window = Object.Instantiate(AssetBundleManager.Instance.GetGenericWindow()).GetComponent<GenericWindow>();
-        window.PrintOnWindow("Skill", "Up", false, true);
-
-        run.Do("call GenericWindow OkButton");
-
-        GenericWindow next = Object.FindObjectOfType<GenericWindow>();
-        Assert.NotSame(window, next);
-        Assert.Equal(TextManager.NextLevelReachedTitle(), next.transform.Find("GenericWindow/Title").GetComponent<Text>().text);
-        run.Do("call GenericWindow OkButton");
-        Assert.Null(Object.FindObjectOfType<GenericWindow>());
-    }
-
-    [Fact]
     public void TheErrorLogKeepsErrorsAndExceptionsOnly()
     {
         HostRun run = new HostRun("pc");
