@@ -305,8 +305,8 @@ public static class AchievementService {
 		case GPGS_REPUTATION_2_ACHIEVEMENT_ID:				return (int) PCReputationLevel.PROFESSIONAL;
 		// Compared with the base shop id using >=, so any shop id of 16 or more unlocks both shop
 		// tiers.
-		case GPGS_SHOP_1_ACHIEVEMENT_ID:					return 16;
-		case GPGS_SHOP_2_ACHIEVEMENT_ID:					return 2;
+		case GPGS_SHOP_1_ACHIEVEMENT_ID:					return 2;
+		case GPGS_SHOP_2_ACHIEVEMENT_ID:					return 16;
 		case GPGS_ITEM_SOLD_MAX_PRICE_1_ACHIEVEMENT_ID:		return 10000;
 		case GPGS_ITEM_SOLD_MAX_PRICE_2_ACHIEVEMENT_ID:		return 100000;
 		case GPGS_ITEM_SOLD_MAX_PRICE_3_ACHIEVEMENT_ID:		return 1000000;

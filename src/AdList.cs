@@ -177,8 +177,8 @@ public class AdList : MonoBehaviour
             return -1;
         }
         // The int overload of Random.Range leaves out the upper bound, so the index runs from 0 to
-        // Count - 2.
-        int randomIndex = UnityEngine.Random.Range(0, adPositionsList.Count - 1);
+        // Count - 1.
+        int randomIndex = UnityEngine.Random.Range(0, adPositionsList.Count);
         int adsPosition = adPositionsList.ElementAt(randomIndex);
         // Removing the slot stops two ads from landing in the same position.
         adPositionsList.RemoveAt(randomIndex);

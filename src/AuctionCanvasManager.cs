@@ -124,9 +124,7 @@ public class AuctionCanvasManager : MonoBehaviour
     /// </summary>
     public void ExitAuctionBeforeEndPopup(bool isStorageAuction)
     {
-        // The pause is always set on the standard auction page, even when isStorageAuction is
-        // true.
-        buyAuctionPage.GetComponent<AuctionPageManager>().IsAuctionPaused = true;
+        (isStorageAuction ? buyStorageAuctionPage : buyAuctionPage).GetComponent<AuctionPageManager>().IsAuctionPaused = true;
         PlayAlertSound();
         alertWindow.SetActive(true);
         // The last argument is a method name on this class. RemoveAlertWindow later calls it by
@@ -207,13 +205,17 @@ public class AuctionCanvasManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Resumes only when the standard auction page is visible.
+    /// Resumes the auction page that is visible.
     /// </summary>
     public void AlertWindowCancelButton()
     {
         if (buyAuctionPage.activeSelf)
         {
             buyAuctionPage.GetComponent<AuctionPageManager>().IsAuctionPaused = false;
+        }
+        if (buyStorageAuctionPage.activeSelf)
+        {
+            buyStorageAuctionPage.GetComponent<AuctionPageManager>().IsAuctionPaused = false;
         }
     }
 

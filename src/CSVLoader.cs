@@ -1,6 +1,7 @@
 using MovementEffects;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 
@@ -64,8 +65,8 @@ public class CSVLoader
             string[] _itemVariables = getLineValues(_BaseItemCSVLines[i]);
             BaseItem _item = new BaseItem();
 
-            // int.Parse throws on an empty or non-numeric value, including a trailing blank line,
-            // which stops this and every later table from loading.
+            // int.Parse throws on an empty or non-numeric value, which stops this and every later
+            // table from loading.
             _item.Id = int.Parse(_itemVariables[0]);
             // item has no name here
             _item.Price = int.Parse(_itemVariables[2]);
@@ -132,7 +133,7 @@ public class CSVLoader
 
             _ItemContext.Id = int.Parse(_ItemContextVariables[0]);
             // item has no name here
-            _ItemContext.PriceModifier = float.Parse(_ItemContextVariables[2]);
+            _ItemContext.PriceModifier = float.Parse(_ItemContextVariables[2], CultureInfo.InvariantCulture);
             _ItemContext.Rarity = RarityMethods.getRarity(_ItemContextVariables[3]);
             _ItemContext.YearMin = int.Parse(_ItemContextVariables[4]);
             String _YearMaxStringValue = _ItemContextVariables[5];
@@ -163,7 +164,7 @@ public class CSVLoader
 
             _ItemPersonality.Id = int.Parse(_ItemPersonalityVariables[0]);
             // item has no name here
-            _ItemPersonality.PriceModifier = float.Parse(_ItemPersonalityVariables[2]);
+            _ItemPersonality.PriceModifier = float.Parse(_ItemPersonalityVariables[2], CultureInfo.InvariantCulture);
             _ItemPersonality.Rarity = RarityMethods.getRarity(_ItemPersonalityVariables[3]);
             _ItemPersonality.YearMin = int.Parse(_ItemPersonalityVariables[4]);
             String _YearMaxStringValue = _ItemPersonalityVariables[5];
@@ -414,9 +415,9 @@ public class CSVLoader
 
     public static string[] getCSVFileLines(string filePath)
     {
-        // Splits on '\n' only; a '\r' left by CRLF files is removed later by Trim in
-        // getLineValues.
-        return ReadFileToString(filePath).Split(CSV_LINE_DELIMITER);
+        // Splits on '\n' only, after the file's final newline is trimmed; a '\r' left by CRLF files is
+        // removed later by Trim in getLineValues.
+        return ReadFileToString(filePath).TrimEnd().Split(CSV_LINE_DELIMITER);
     }
 
     /// <summary>
@@ -435,8 +436,8 @@ public class CSVLoader
         for (int i = 0; i < _rawValues.Length; i++)
         {
             // Doubled quotes are collapsed before the start and end checks, so an escaped quote at
-            // a field edge is read as a grouping quote.
-            String _value = _rawValues[i].Replace(VALUE_GROUPING_CHAR.ToString() + VALUE_GROUPING_CHAR.ToString(), VALUE_GROUPING_CHAR.ToString());
+            // a field edge is read as a grouping quote; an empty quoted field is kept whole.
+            String _value = !_isGroupingValues && _rawValues[i] == "\"\"" ? _rawValues[i] : _rawValues[i].Replace(VALUE_GROUPING_CHAR.ToString() + VALUE_GROUPING_CHAR.ToString(), VALUE_GROUPING_CHAR.ToString());
             
             // no grouping start char
             if (!_value.StartsWith(VALUE_GROUPING_CHAR.ToString()))

@@ -250,6 +250,7 @@ public class DirectEventService
                     if (availablePassiveEmployeeTypeList.Count() == 0 && availableActiveEmployeeTypeList.Count() == 0)
                     {
                         Debug.LogError("Non ci sono posizioni employee disponibili per l'evento");
+                        break;
                     }
 
                     EmployeeType? employeeType = null;

@@ -14,7 +14,7 @@ public class InventoryEmployees : MonoBehaviour {
     }
 
     private void OnDisable() {
-        StopCoroutine(InventoryEmployeeUpdater());
+        StopAllCoroutines();
     }
 
     /// <summary>

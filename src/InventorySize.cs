@@ -17,7 +17,7 @@ public class InventorySize : MonoBehaviour {
     }
 
     private void OnDisable() {
-        StopCoroutine(InventorySizeUpdater());
+        StopAllCoroutines();
     }
 
     private void OnEnable() {

@@ -157,9 +157,6 @@ public class MassiveAuctionTest : MonoBehaviour
 
 
                 totalNumberOfBids += numberOfBid;
-                // The else-if means one auction updates at most one of the minimum or the maximum.
-                // The first auction sets only the minimum, so the maximum string stays empty until
-                // a later auction exceeds it.
                 if (numberOfBid < minumumNumberOfBids)
                 {
                     minumumNumberOfBids = numberOfBid;
@@ -169,7 +166,7 @@ public class MassiveAuctionTest : MonoBehaviour
                                                     " - pricePaid " + pricePaid +
                                                     " - finalPrice " + newAuctionItem.FinalPrice + "\n";
                 }
-                else if (numberOfBid > maximumNumberOfBids)
+                if (numberOfBid > maximumNumberOfBids)
                 {
                     maximumNumberOfBids = numberOfBid;
                     maximumNumberOfBidsFullString = "highestNumberOfBids " + numberOfBid +
@@ -235,11 +232,9 @@ public class MassiveAuctionTest : MonoBehaviour
                 else
                     porcoddueExpensiveItemCount++;
 
-                // The same else-if pattern as the bid counts applies, so the first auction cannot
-                // set the maximum price paid.
                 if (pricePaid < minumumPricePaid)
                     minumumPricePaid = pricePaid;
-                else if (pricePaid > maximumPricePaid)
+                if (pricePaid > maximumPricePaid)
                     maximumPricePaid = pricePaid;
 
                 // Price paid as a percentage of the item's final price, rounded up; for example,
@@ -256,7 +251,7 @@ public class MassiveAuctionTest : MonoBehaviour
                                                         + " - pricePaid " + pricePaid
                                                         + " - finalPrice " + newAuctionItem.FinalPrice + "\n";
                 }
-                else if (percentagePerItem > maximumPercentagePerItem)
+                if (percentagePerItem > maximumPercentagePerItem)
                 {
                     maximumPercentagePerItem = percentagePerItem;
                     maximumPercentagePerItemFullString = "maximumPercentagePerItem " + percentagePerItem

@@ -79,7 +79,7 @@ public class MassiveItemTest : MonoBehaviour
             int oneSpecialFeaturesItemCount = 0;
             int twoSpecialFeaturesItemCount = 0;
             
-            int minimumPrice = 0;
+            int minimumPrice = -1;
             string minimumPriceItemDescription = "";
             int maximumPrice = 0;
             string maximumPriceItemDescription = "";
@@ -190,9 +190,8 @@ public class MassiveItemTest : MonoBehaviour
                     zeroSpecialFeaturesItemCount++;
                 }
 
-                // Zero marks that no minimum has been found yet, so an item priced at 0 never
-                // becomes the minimum and can be replaced by the next item.
-                if (minimumPrice == 0 || itemValue < minimumPrice)
+                // -1 marks that no minimum has been found yet.
+                if (minimumPrice == -1 || itemValue < minimumPrice)
                 {
                     minimumPrice = itemValue;
                     minimumPriceItemDescription = generatedItem.ToString();

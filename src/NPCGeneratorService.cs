@@ -154,6 +154,7 @@ public class NPCGeneratorService
                 {
                     //We reverse the NPC to SELLER a new item
                     npc.Type = NPCType.SELLER;
+                    isSeller = true;
                     npc.Item = ItemGeneratorService.generateNewItem(level);
                     itemFinalPrice = npc.Item.FinalPrice;
                 }

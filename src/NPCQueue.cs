@@ -49,9 +49,9 @@ public class NPCQueue : MonoBehaviour {
 	}
 
 	void Update () {
-		// An empty visible queue while active ends the day once; clearing active first stops
-		// GoToEndDay being called again on later frames.
-		if(active && visibleCustomerQueue.Count == 0) {
+		// Empty queues while active end the day once; clearing active first stops GoToEndDay being
+		// called again on later frames. A customer sent back is still in the total queue.
+		if(active && visibleCustomerQueue.Count == 0 && totalCustomerQueue.Count == 0) {
 			active = false;
 			FindObjectOfType<TableGameInfo>().SetInventoryButton(false);
 			MainGameDirector.Instance.GoToEndDay();

@@ -13,11 +13,16 @@ public class ScaleBumper : MonoBehaviour
 
     /// <summary>
     /// Unity also calls Reset in the editor when the component is added or reset there, so it must
-    /// not rely on play mode.
+    /// not rely on play mode: the target may not be assigned yet, and outside play mode only
+    /// DestroyImmediate removes the object.
     /// </summary>
     private void Reset()
     {
-        transformObject.localScale = new Vector3(1f,1f,1f);
-        Destroy(this.gameObject);
+        if (transformObject != null)
+            transformObject.localScale = new Vector3(1f,1f,1f);
+        if (Application.isPlaying)
+            Destroy(this.gameObject);
+        else
+            DestroyImmediate(this.gameObject);
     }
 }

@@ -22,9 +22,8 @@ public class ShopForRentAdList : MonoBehaviour
         {
             if(Random.value <= AD_PRESENCE_PROBABILITY)
             {
-                // The instance is not parented to the position that GetFirstFreePosition returns.
                 GameObject instance = Instantiate(ShopAdPrefab);
-                GetFirstFreePosition();
+                instance.transform.SetParent(GetFirstFreePosition(), false);
             }
         }
     }

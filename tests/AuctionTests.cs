@@ -147,6 +147,14 @@ public class AuctionTests
         Assert.Equal(n, Shown(Monitor + "/BuyStorageMainPage/itemsDescription").Split("\n\n").Length);
         run.Do("call AuctionBuyStorageMainPageManager JoinStorageAuction", "wait 0.1");
         Assert.Equal(n, Enumerable.Range(0, 4).Count(i => Active(Monitor + "/BuyStorageAuctionPage/itemDetails/Item" + i)));
+        // While the question to leave is open this clock stands still too; Cancel lets it run on.
+        run.Do("call BuyStorageAuctionPage@AuctionPageManager BidButton", "call BuyStorageAuctionPage@AuctionPageManager ExitAuctionBeforeEnd", "wait 1.5");
+        Assert.True(Find(Monitor + "/BuyStorageAuctionPage").GetComponent<AuctionPageManager>().IsAuctionPaused);
+        string clock = Shown(Monitor + "/BuyStorageAuctionPage/timeLeftValue");
+        run.Do("wait 5");
+        Assert.Equal(clock, Shown(Monitor + "/BuyStorageAuctionPage/timeLeftValue"));
+        run.Do("call AuctionAlertWindowManager CancelButton", "wait 0.1");
+        Assert.False(Find(Monitor + "/BuyStorageAuctionPage").GetComponent<AuctionPageManager>().IsAuctionPaused);
         RunAuction(run, "BuyStorageAuctionPage");
 
         // Each item costs the bid's n-th part, rounded down.

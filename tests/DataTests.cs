@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -37,7 +38,7 @@ public class DataTests
         ForgetPersistentPaths();
         Application.isEditor = true;
         // DatabaseManager.Awake fixes the culture before it makes the DataService (CSVLoader parses numbers with it).
-        System.Globalization.CultureInfo.DefaultThreadCurrentCulture = new System.Globalization.CultureInfo("en-US");
+        CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("en-US");
         try { return new DataService(true); }
         finally { Application.isEditor = false; }
     }
@@ -49,13 +50,19 @@ public class DataTests
 
     private static string TempRoot() { return Path.Combine(Path.GetTempPath(), "dbgen-" + Guid.NewGuid().ToString("N")); }
 
-    [Fact]
-    public void TheCommittedDatabaseIsTheOneTheCsvsMake()
+    /// <summary>Also from the CSVs as a spreadsheet saves them, each ending in a newline, on a device whose
+    /// numbers take a decimal comma.</summary>
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void TheCommittedDatabaseIsTheOneTheCsvsMake(bool savedWithAFinalNewlineOnACommaLocale)
     {
         string root = TempRoot();
+        CultureInfo device = CultureInfo.CurrentCulture;
         try
         {
-            Generate(root).CloseConnection();
+            if (savedWithAFinalNewlineOnACommaLocale) CultureInfo.CurrentCulture = new CultureInfo("it-IT");
+            Generate(root, savedWithAFinalNewlineOnACommaLocale ? (file, text) => text + "\n" : null).CloseConnection();
             string generated = Path.Combine(root, Application.streamingAssetsPath, "dealersLife.db");
             Assert.True(File.Exists(generated));
             SQLiteConnection mine = new SQLiteConnection(generated, SQLiteOpenFlags.ReadWrite, false);
@@ -77,6 +84,7 @@ public class DataTests
         }
         finally
         {
+            CultureInfo.CurrentCulture = device;
             Directory.SetCurrentDirectory(HostRun.RepoRoot);
             ForgetPersistentPaths();
             Directory.Delete(root, true);

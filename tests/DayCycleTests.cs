@@ -180,6 +180,22 @@ public class DayCycleTests
     }
 
     [Fact]
+    public void TheLastCustomerSentBackInTheQueueComesBackBeforeTheDayEnds()
+    {
+        HostRun run = NewGame();
+        NPCAsset customer = OpenShop(run, 5);
+        while (NPCQueue.Instance.TotalCustomerQueue.Count > 1)
+        {
+            run.Do("call NPCBaloon LetsSeeButton", "call ScanWindowCanvas OkButton", "call NPCBaloon NoDealButton", "call EndTradeWindow OkButton", "wait 1");
+            customer = NextAtCounter(run);
+        }
+
+        run.Do("call NPCQueue GoBackInQueue", "wait 1");
+        Assert.Equal(customer.Info.Id, NextAtCounter(run)?.Info.Id);
+        Assert.Equal(GamePhase.MainGame, Game.GamePhase);
+    }
+
+    [Fact]
     public void TheScannerShowsTheCustomerAndTheExpertsEstimateSpendsACall()
     {
         HostRun run = NewGame();

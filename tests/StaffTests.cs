@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -221,6 +222,24 @@ public class StaffTests
         Assert.Equal("0/2", Shown("TableGameInfo/InventoryEmployees"));
         run.Do("call GenericWindow OkButton", "call GameInfo WorldButton", "wait 2");
         Assert.Equal(TextManager.GenerateCurrentShopDescription(game.Shop), Shown(Notebook + "1/ShopWorldDetails(Clone)/ShopDetailsDescription"));
+
+        // At the day's end the first shop rented brings the first shop achievement; the second waits for the last shop.
+        ((HashSet<string>)typeof(Steamworks.SteamUserStats).GetField("achievements", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+        run.Do("call MainGameDirector GoToEndDay", "wait 2", "call EndDayManager ContinueButton", "wait 2");
+        Steamworks.SteamUserStats.GetAchievement("YOUR_SHOP_1_ACHIEVEMENT_ID", out bool firstTier);
+        Steamworks.SteamUserStats.GetAchievement("YOUR_SHOP_2_ACHIEVEMENT_ID", out bool secondTier);
+        Assert.True(firstTier);
+        Assert.False(secondTier);
+    }
+
+    [Fact]
+    public void AShopForRentPagePutsTheAdsItDrawsInItsSlots()
+    {
+        HostRun run = new HostRun();
+        UnityEngine.Random.InitState(3);
+        for (int i = 0; i < 8; i++) run.Do("add Page" + i + "@ShopForRentAdList");
+        Assert.Contains(Enumerable.Range(0, 8), i => GameObject.Find("Page" + i + "/ShopAdPosition1/ShopAdPrefab(Clone)") != null);
+        Assert.Null(GameObject.Find("/ShopAdPrefab(Clone)"));
     }
 
     [Fact]

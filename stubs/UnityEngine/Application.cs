@@ -53,6 +53,8 @@ namespace UnityEngine
         public static string streamingAssetsPath { get { return Path.Combine("Assets", "StreamingAssets"); } }
         public static string dataPath { get { return "Assets"; } }
         public static bool isEditor { get; set; }
+        /// <summary>The host always runs the game, as the player or the editor's play mode does.</summary>
+        public static bool isPlaying { get { return true; } }
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.WindowsPlayer;
         public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
         public static string version { get; set; } = "1.0";
