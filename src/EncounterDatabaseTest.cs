@@ -26,9 +26,9 @@ public class EncounterDatabaseTest : MonoBehaviour
 
         foreach (Encounter encounter in DatabaseManager.Instance.GetDataService().FindAllEncounter())
         {
-            // Despite the name, this collects dialogues flagged IsStart; each encounter must end
-            // with exactly one entry.
-            List<int> idsWithNoNexDialog = new List<int>();
+            // Collects the dialogues flagged IsStart; each encounter must end with exactly one
+            // entry.
+            List<int> startingDialogueIds = new List<int>();
 
             foreach (Dialogue dialogue in encounter.DialogueMap.Values)
             {
@@ -38,7 +38,7 @@ public class EncounterDatabaseTest : MonoBehaviour
                     Debug.LogError("Localization key " + dialogue.BaloonTextKey + " error in Dialogue id " + dialogue.Id);
                 }
 
-                if (dialogue.IsStart) idsWithNoNexDialog.Add(dialogue.Id);
+                if (dialogue.IsStart) startingDialogueIds.Add(dialogue.Id);
 
                 List<int> buttonsWithTextPresent = new List<int>();
 
@@ -93,27 +93,27 @@ public class EncounterDatabaseTest : MonoBehaviour
                 }
             }
 
-            if (idsWithNoNexDialog.Count == 0)
+            if (startingDialogueIds.Count == 0)
             {
                 Debug.LogError("No starting dialogue in encounter id " + encounter.Id);
             }
-            else if (idsWithNoNexDialog.Count > 1)
+            else if (startingDialogueIds.Count > 1)
             {
                 Debug.LogError("More than one starting dialogue in encounter id " + encounter.Id);
             }
         }
 
         // Only outcomes visible to the player need a title and description translation.
-        foreach (EncounterOutcome encounter in Enum.GetValues(typeof(EncounterOutcome)))
+        foreach (EncounterOutcome outcome in Enum.GetValues(typeof(EncounterOutcome)))
         {
-            if (encounter.IsVisibleToPlayer() && TextManager.OutcomeTitle(encounter).StartsWith(STARTING_STRING_FOR_LOCALIZATION_ERROR))
+            if (outcome.IsVisibleToPlayer() && TextManager.OutcomeTitle(outcome).StartsWith(STARTING_STRING_FOR_LOCALIZATION_ERROR))
             {
-                Debug.LogError("Localization key title error for EncounterOutcome " + encounter);
+                Debug.LogError("Localization key title error for EncounterOutcome " + outcome);
             }
 
-            if (encounter.IsVisibleToPlayer() && TextManager.OutcomeDescription(encounter).StartsWith(STARTING_STRING_FOR_LOCALIZATION_ERROR))
+            if (outcome.IsVisibleToPlayer() && TextManager.OutcomeDescription(outcome).StartsWith(STARTING_STRING_FOR_LOCALIZATION_ERROR))
             {
-                Debug.LogError("Localization key desc error for EncounterOutcome " + encounter);
+                Debug.LogError("Localization key desc error for EncounterOutcome " + outcome);
             }
         }
 

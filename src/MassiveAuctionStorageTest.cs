@@ -31,8 +31,8 @@ public class MassiveAuctionStorageTest : MonoBehaviour
 
         foreach (PCLevel level in Enum.GetValues(typeof(PCLevel)))
         {
-            // Levels whose underlying value is 2 or less are skipped entirely.
-            if ((int)level <= 2)
+            // Levels up to and including BEGINNER are skipped entirely.
+            if (level <= PCLevel.BEGINNER)
             {
                 continue;
             }
@@ -88,12 +88,12 @@ public class MassiveAuctionStorageTest : MonoBehaviour
                 List<NPC> itemsToBeAuctioned = AuctionBuyStorageMainPageManager.GenerateAuctionStorageNpcWithItems(ArticleGeneratorService.GenerateItemsNumberByAuctionType(AuctionType.TO_BUY_STORAGE), level);
                 int finalPriceCandidate = 0;
                 int maxBidCandidate = 0;
-                foreach (NPC item in itemsToBeAuctioned)
+                foreach (NPC npc in itemsToBeAuctioned)
                 {
                     // Item value and NPC price are summed apart: the item total sets the starting
                     // bid and the per-item percentage, the NPC total sets the maximum bid.
-                    finalPriceCandidate += item.Item.FinalPrice;
-                    maxBidCandidate += item.FinalPrice;
+                    finalPriceCandidate += npc.Item.FinalPrice;
+                    maxBidCandidate += npc.FinalPrice;
                 }
                 int maxBid = AuctionPageManager.GetNpcMaxBid(maxBidCandidate);
 
@@ -145,9 +145,9 @@ public class MassiveAuctionStorageTest : MonoBehaviour
                 // Each item adds the whole lot's price to its rarity total, not a share, so rarity
                 // averages show the price of lots holding that rarity. A lot of four items adds
                 // its price four times.
-                foreach (NPC item in itemsToBeAuctioned)
+                foreach (NPC npc in itemsToBeAuctioned)
                 {
-                    switch (item.Item.FinalRarity)
+                    switch (npc.Item.FinalRarity)
                     {
                         case Rarity.COMMON: commonItemCount++; commonPriceAggregate += pricePaid; break;
                         case Rarity.UNCOMMON: uncommonItemCount++; uncommonPriceAggregate += pricePaid; break;
@@ -156,7 +156,7 @@ public class MassiveAuctionStorageTest : MonoBehaviour
                         case Rarity.LEGENDARY: legendaryItemCount++; legendaryPriceAggregate += pricePaid; break;
                         case Rarity.MYTHIC: mythicItemCount++; mythicPriceAggregate += pricePaid; break;
                         // Any rarity outside the six listed stops the whole run with an exception.
-                        default: throw new UnityException("Don't know what to do with rarity " + item.Item.FinalRarity);
+                        default: throw new UnityException("Don't know what to do with rarity " + npc.Item.FinalRarity);
                     }
                 }
 
@@ -238,17 +238,17 @@ public class MassiveAuctionStorageTest : MonoBehaviour
                 {
                     percentagePricePerItemBetweenThresholdsOccurrencies++;
                 }
-        #endregion
-    }
+                #endregion
+            }
 
-    // After the loop i equals numberOfIterations, so both give the auction count.
-    string logString = "Generated " + i + " storage auctions for progressionLevel " + level + " (" + Convert.ToInt32(level) + "), low threshold " + PERCENTAGE_PRICE_PER_ITEM_LOW_THRESHOLD +
-    ", high threshold " + PERCENTAGE_PRICE_PER_ITEM_HIGH_THRESHOLD + " and considerMaxBid " + CONSIDER_MAX_BID + "!\n\n";
+            // After the loop i equals numberOfIterations, so both give the auction count.
+            string logString = "Generated " + i + " storage auctions for progressionLevel " + level + " (" + Convert.ToInt32(level) + "), low threshold " + PERCENTAGE_PRICE_PER_ITEM_LOW_THRESHOLD +
+            ", high threshold " + PERCENTAGE_PRICE_PER_ITEM_HIGH_THRESHOLD + " and considerMaxBid " + CONSIDER_MAX_BID + "!\n\n";
 
             logString += "averageNumberOfBids " + Mathf.RoundToInt(TestUtils.GetAverage(numberOfBids, i)) + "\n";
 
-    logString += lowestNumberOfBidsString;
-    logString += highestNumberOfBidsString;
+            logString += lowestNumberOfBidsString;
+            logString += highestNumberOfBidsString;
 
             logString += "lowNumberOfBidsOccurrencies " + lowNumberOfBidsOccurrencies + " - ( " + TestUtils.GetPercentage(lowNumberOfBidsOccurrencies, i) + " )\n\n";
 
@@ -256,12 +256,12 @@ public class MassiveAuctionStorageTest : MonoBehaviour
             logString += "maximumPricePaid " + highestPricePaid + "\n";
             logString += "averagePricePaid " + Mathf.RoundToInt(TestUtils.GetAverage(pricePaidAggregate, i)) + "\n";
 
-    logString +=minimumPercentagePerItemString;
-    logString +=maximumPercentagePerItemString;
-    // Value-weighted ratio of all prices paid to all item values, unlike the per-auction
-    // percentages, so costly lots weigh more.
-    logString += "averagePercentagePricePerItem " + TestUtils.GetPercentage(pricePaidAggregate, finalPriceAggregate) + "\n";
-    logString += "averagePercentagePricePerItemBelowThreshold " + TestUtils.GetPercentage(pricePaidAggregateBelowPercentageThresholdPerItem, finalPriceAggregateBelowPercentageThresholdPerItem) + "\n";
+            logString += minimumPercentagePerItemString;
+            logString += maximumPercentagePerItemString;
+            // Value-weighted ratio of all prices paid to all item values, unlike the per-auction
+            // percentages, so costly lots weigh more.
+            logString += "averagePercentagePricePerItem " + TestUtils.GetPercentage(pricePaidAggregate, finalPriceAggregate) + "\n";
+            logString += "averagePercentagePricePerItemBelowThreshold " + TestUtils.GetPercentage(pricePaidAggregateBelowPercentageThresholdPerItem, finalPriceAggregateBelowPercentageThresholdPerItem) + "\n";
 
             logString += "percentagePricePerItemBelowLowThresholdOccurrencies " + percentagePricePerItemBelowLowThresholdOccurrencies + " ( " + TestUtils.GetPercentage(percentagePricePerItemBelowLowThresholdOccurrencies, i) + " )\n";
             logString += "percentagePricePerItemBetweenThresholdsOccurrencies " + percentagePricePerItemBetweenThresholdsOccurrencies + " ( " + TestUtils.GetPercentage(percentagePricePerItemBetweenThresholdsOccurrencies, i) + " )\n";

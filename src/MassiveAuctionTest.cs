@@ -43,15 +43,15 @@ public class MassiveAuctionTest : MonoBehaviour
             int totalNumberOfBids = 0;
             int lowNumberOfBidsOccurrencies = 0;
             // Minimums start at int.MaxValue so the first auction always replaces them.
-            int minumumNumberOfBids = int.MaxValue;
-            string minumumNumberOfBidsFullString = "";
+            int minimumNumberOfBids = int.MaxValue;
+            string minimumNumberOfBidsFullString = "";
             int maximumNumberOfBids = 0;
             string maximumNumberOfBidsFullString = "";
 
             // Price sums are long because numberOfIterations prices added together can exceed int
             // range.
             long totalPricePaid = 0;
-            int minumumPricePaid = int.MaxValue;
+            int minimumPricePaid = int.MaxValue;
             int maximumPricePaid = 0;
 
             #region ---commons---
@@ -92,7 +92,7 @@ public class MassiveAuctionTest : MonoBehaviour
             string minimumPercentagePerItemFullString = "";
             string maximumPercentagePerItemFullString = "";
             int percentagePricePerItemBelowLowThresholdOccurrencies = 0;
-            int percentagePricePerItemBelowThresholdsOccurrencies = 0;
+            int percentagePricePerItemBetweenThresholdsOccurrencies = 0;
             int percentagePricePerItemAboveHighThresholdOccurrencies = 0;
 
             #endregion ---STAT VARIABLES---
@@ -157,10 +157,10 @@ public class MassiveAuctionTest : MonoBehaviour
 
 
                 totalNumberOfBids += numberOfBid;
-                if (numberOfBid < minumumNumberOfBids)
+                if (numberOfBid < minimumNumberOfBids)
                 {
-                    minumumNumberOfBids = numberOfBid;
-                    minumumNumberOfBidsFullString = "lowestNumberOfBids " + numberOfBid +
+                    minimumNumberOfBids = numberOfBid;
+                    minimumNumberOfBidsFullString = "lowestNumberOfBids " + numberOfBid +
                                                     " - startingBid " + startingBid +
                                                     " - maxBid " + npcMaxBid +
                                                     " - pricePaid " + pricePaid +
@@ -232,8 +232,8 @@ public class MassiveAuctionTest : MonoBehaviour
                 else
                     porcoddueExpensiveItemCount++;
 
-                if (pricePaid < minumumPricePaid)
-                    minumumPricePaid = pricePaid;
+                if (pricePaid < minimumPricePaid)
+                    minimumPricePaid = pricePaid;
                 if (pricePaid > maximumPricePaid)
                     maximumPricePaid = pricePaid;
 
@@ -275,7 +275,7 @@ public class MassiveAuctionTest : MonoBehaviour
                 else if (percentagePerItem >= PERCENTAGE_PRICE_PER_ITEM_HIGH_THRESHOLD)
                     percentagePricePerItemAboveHighThresholdOccurrencies++;
                 else
-                    percentagePricePerItemBelowThresholdsOccurrencies++;
+                    percentagePricePerItemBetweenThresholdsOccurrencies++;
                 #endregion USER BID
             }
 
@@ -289,11 +289,11 @@ public class MassiveAuctionTest : MonoBehaviour
             results += "numberOfEstimatedItem " + numberOfEstimatedItem + " - ( " + TestUtils.GetPercentage(numberOfEstimatedItem, i) + " )\n";
 
             results += "averageNumberOfBids " + Mathf.RoundToInt(TestUtils.GetAverage(totalNumberOfBids, i, false)) + "\n";
-            results += minumumNumberOfBidsFullString;
+            results += minimumNumberOfBidsFullString;
             results += maximumNumberOfBidsFullString;
             results += "lowNumberOfBidsOccurrencies " + lowNumberOfBidsOccurrencies + " - ( " + TestUtils.GetPercentage(lowNumberOfBidsOccurrencies, i) + " )\n\n";
 
-            results += "minimumPricePaid " + minumumPricePaid + "\n";
+            results += "minimumPricePaid " + minimumPricePaid + "\n";
             results += "maximumPricePaid " + maximumPricePaid + "\n";
             results += "averagePricePaid " + Mathf.RoundToInt(TestUtils.GetAverage(totalPricePaid, i, false)) + "\n";
             results += minimumPercentagePerItemFullString;
@@ -304,7 +304,7 @@ public class MassiveAuctionTest : MonoBehaviour
             results += "averagePercentagePricePerItem " + TestUtils.GetPercentage(totalPricePaid, totalFinalPrice) + "\n";
             results += "averagePercentagePricePerItemBelowThreshold " + TestUtils.GetPercentage(totalActualPriceBelowThreshold, totalFinalPriceBelowThreshold) + "\n";
             results += "percentagePricePerItemBelowLowThresholdOccurrencies " + percentagePricePerItemBelowLowThresholdOccurrencies + " ( " + TestUtils.GetPercentage(percentagePricePerItemBelowLowThresholdOccurrencies, i) + " )\n";
-            results += "percentagePricePerItemBetweenThresholdsOccurrencies " + percentagePricePerItemBelowThresholdsOccurrencies + " ( " + TestUtils.GetPercentage(percentagePricePerItemBelowThresholdsOccurrencies, i) + " )\n";
+            results += "percentagePricePerItemBetweenThresholdsOccurrencies " + percentagePricePerItemBetweenThresholdsOccurrencies + " ( " + TestUtils.GetPercentage(percentagePricePerItemBetweenThresholdsOccurrencies, i) + " )\n";
             results += "percentagePricePerItemAboveHighThresholdOccurrencies " + percentagePricePerItemAboveHighThresholdOccurrencies + " ( " + TestUtils.GetPercentage(percentagePricePerItemAboveHighThresholdOccurrencies, i) + " )\n\n";
 
             results += "commonItemCount " + commonItemCount + " - ( " + TestUtils.GetPercentage(commonItemCount, i) + " ) - averageCommonPrice " + TestUtils.GetAverageString(totalCommonPrice, commonItemCount) + "\n";
@@ -334,13 +334,13 @@ public class MassiveAuctionTest : MonoBehaviour
                 TestUtils.GetPercentage(numberOfEstimatedItem, i) + "\n" +
                 Mathf.RoundToInt(TestUtils.GetAverage(totalNumberOfBids, i, false)) + "\n" +
                 TestUtils.GetPercentage(lowNumberOfBidsOccurrencies, i) + "\n" +
-                minumumPricePaid + "\n" +
+                minimumPricePaid + "\n" +
                 maximumPricePaid + "\n" +
                 Mathf.RoundToInt(TestUtils.GetAverage(totalPricePaid, i, false)) + "\n" +
                 TestUtils.GetPercentage(totalPricePaid, totalFinalPrice) + "\n" +
                 TestUtils.GetPercentage(totalActualPriceBelowThreshold, totalFinalPriceBelowThreshold) + "\n" +
                 TestUtils.GetPercentage(percentagePricePerItemBelowLowThresholdOccurrencies, i) + "\n" +
-                TestUtils.GetPercentage(percentagePricePerItemBelowThresholdsOccurrencies, i) + "\n" +
+                TestUtils.GetPercentage(percentagePricePerItemBetweenThresholdsOccurrencies, i) + "\n" +
                 TestUtils.GetPercentage(percentagePricePerItemAboveHighThresholdOccurrencies, i) + "\n" +
                 commonItemCount + "\n" + TestUtils.GetPercentage(commonItemCount, numberOfIterations) + "\n" + TestUtils.GetAverageString(totalCommonPrice, commonItemCount) + "\n" +
                 uncommonItemCount + "\n" + TestUtils.GetPercentage(uncommonItemCount, numberOfIterations) + "\n" + TestUtils.GetAverageString(totalUncommonPrice, uncommonItemCount) + "\n" +

@@ -22,8 +22,8 @@ public class MassiveDirectEventTest : MonoBehaviour
         int windowEvents = 0;
         int journalEvents = 0;
 
-        string eventString = "Window events on: ";
-        string eventString2 = "Journal events on: ";
+        string windowEventString = "Window events on: ";
+        string journalEventString = "Journal events on: ";
 
         // Days are numbered from 1 so the logged day lists read as day numbers. Window and journal
         // are rolled independently, so both can fire on the same day.
@@ -32,37 +32,23 @@ public class MassiveDirectEventTest : MonoBehaviour
             if (DirectEventService.CheckDirectEventProbability(true))
             {
                 windowEvents++;
-                eventString += i + ",";
+                windowEventString += i + ",";
             }
 
             if (DirectEventService.CheckDirectEventProbability(false))
             {
                 journalEvents++;
-                eventString2 += i + ",";
+                journalEventString += i + ",";
             }
         }
 
         Debug.Log("Generated " + numberOfIterations + " days with " + windowEvents + " (" + TestUtils.GetPercentage(windowEvents, numberOfIterations) + ") windowEvent and " +
-            journalEvents + " (" + TestUtils.GetPercentage(journalEvents, numberOfIterations) + ") journalEvent!\n" + eventString + "\n" + eventString2 + "\n\n");
+            journalEvents + " (" + TestUtils.GetPercentage(journalEvents, numberOfIterations) + ") journalEvent!\n" + windowEventString + "\n" + journalEventString + "\n\n");
 
-        bool isWindowEvent;
-        bool isPositive;
-
-        isWindowEvent = true;
-        isPositive = true;
-        GenerateEvents(isWindowEvent, isPositive);
-
-        isWindowEvent = true;
-        isPositive = false;
-        GenerateEvents(isWindowEvent, isPositive);
-
-        isWindowEvent = false;
-        isPositive = true;
-        GenerateEvents(isWindowEvent, isPositive);
-
-        isWindowEvent = false;
-        isPositive = false;
-        GenerateEvents(isWindowEvent, isPositive);
+        GenerateEvents(isWindowEvent: true, isPositive: true);
+        GenerateEvents(isWindowEvent: true, isPositive: false);
+        GenerateEvents(isWindowEvent: false, isPositive: true);
+        GenerateEvents(isWindowEvent: false, isPositive: false);
 
         Debug.Log("Total time in ms: " + (System.Environment.TickCount - startTime));
     }

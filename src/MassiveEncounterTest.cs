@@ -63,7 +63,7 @@ public class MassiveEncounterTest : MonoBehaviour
         // Day 1 can never have an encounter, so rates use daysToTest - 1 days. With zero
         // encounters the float division prints Infinity.
         Debug.Log("Generated " + daysToTest + " days with " + encounterDays + " (" + TestUtils.GetPercentage(encounterDays, daysToTest - 1) +
-            ") encounters and average " + ((float)daysToTest - 1) / (float)encounterDays + " days per encounter. **IGNORING first " + 1 + " day(s) for data!**\n" +
+            ") encounters and average " + ((float)daysToTest - 1) / encounterDays + " days per encounter. **IGNORING first " + 1 + " day(s) for data!**\n" +
             encounterString + "\n\n");
 
         GenerateEncounter();

@@ -66,9 +66,9 @@ public class MassiveEstimateTest : MonoBehaviour
         // guaranteed order.
         var sortedDict = from entry in estimatesOccurrencies orderby entry.Value descending select entry;
         string toLog = "Generated " + numberOfIterations + " estimates for item price " + item.FinalPrice + "!\n\n";
-        foreach (var VARIABLE in sortedDict)
+        foreach (var entry in sortedDict)
         {
-            toLog += "Estimate " + VARIABLE.Key + " occurred " + VARIABLE.Value + " times (" + TestUtils.GetPercentage(VARIABLE.Value, numberOfIterations) + ")\n"; 
+            toLog += "Estimate " + entry.Key + " occurred " + entry.Value + " times (" + TestUtils.GetPercentage(entry.Value, numberOfIterations) + ")\n"; 
         }
         
         Debug.Log(toLog);

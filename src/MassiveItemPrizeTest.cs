@@ -49,7 +49,7 @@ public class MassiveItemPrizeTest : MonoBehaviour
             int counterfeitItemCount = 0;
             int counterfeitRareItemCount = 0;
             // This is the cash amount a single item prize is measured against.
-            int giProb = Utils.GetCashByLevel(1000, progressionLevel);
+            int levelCashToOne = Utils.GetCashByLevel(1000, progressionLevel);
             long totalFullItemPrice = 0;
             int fullItemGambleWon = 0;
             long totalMoneyWonFullItemGamble = 0;
@@ -57,12 +57,12 @@ public class MassiveItemPrizeTest : MonoBehaviour
             
             long totalRareItemPrice = 0;
             int oneToThreeRareGambleWon = 0;
-            long totalMoneyWonOneTotThreeRareGamble = 0;
-            long totalMoneyLossOneTotThreeRareGamble = 0;
+            long totalMoneyWonOneToThreeRareGamble = 0;
+            long totalMoneyLossOneToThreeRareGamble = 0;
             
             itemList.Clear();
             
-            int threeLevelProb = Utils.GetCashByLevel(3000, progressionLevel);
+            int levelCashHighToThree = Utils.GetCashByLevel(3000, progressionLevel);
             int generatedThreeItemsGroupCounter = 0;
             long totalThreeItemsGroupPrice = 0;
             int winCashHighThreeItemsGroup = 0;
@@ -97,29 +97,29 @@ public class MassiveItemPrizeTest : MonoBehaviour
                 totalFullItemPrice += generatedItem.FinalPrice;
                 // A tie counts as a win, and the won and lost sums add up the absolute gap to the
                 // threshold.
-                if (generatedItem.FinalPrice >= giProb)
+                if (generatedItem.FinalPrice >= levelCashToOne)
                 {
                     fullItemGambleWon++;
-                    totalMoneyWonFullItemGamble += generatedItem.FinalPrice - giProb;
+                    totalMoneyWonFullItemGamble += generatedItem.FinalPrice - levelCashToOne;
                 }
                 else
                 {
-                    totalMoneyLossFullItemGamble += giProb - generatedItem.FinalPrice;
+                    totalMoneyLossFullItemGamble += levelCashToOne - generatedItem.FinalPrice;
                 }
                 
                 //for rare item generated with generateNewItemOfMinAndMaxRarity(pl, RR, E)
                 totalRareItemPrice += generatedRareItem.FinalPrice;
                 // This value depends only on the level, yet it is recomputed on every iteration.
                 // At level 1: ceil(559*3*1.1) = ceil(1844.7) = 1845.
-                int threeItemRareProb = Mathf.CeilToInt(AVERAGE_PRICE_PER_ITEM[(int)progressionLevel-1] * 3 * AVERAGE_INVENTORY_BOOST);
-                if (generatedRareItem.FinalPrice >= threeItemRareProb)
+                int threeAverageItemsPrice = Mathf.CeilToInt(AVERAGE_PRICE_PER_ITEM[(int)progressionLevel-1] * 3 * AVERAGE_INVENTORY_BOOST);
+                if (generatedRareItem.FinalPrice >= threeAverageItemsPrice)
                 {
                     oneToThreeRareGambleWon++;
-                    totalMoneyWonOneTotThreeRareGamble += generatedRareItem.FinalPrice - threeItemRareProb;
+                    totalMoneyWonOneToThreeRareGamble += generatedRareItem.FinalPrice - threeAverageItemsPrice;
                 }
                 else
                 {
-                    totalMoneyLossOneTotThreeRareGamble += threeItemRareProb - generatedRareItem.FinalPrice;
+                    totalMoneyLossOneToThreeRareGamble += threeAverageItemsPrice - generatedRareItem.FinalPrice;
                 }
                 
                 //for three item level cash high
@@ -129,21 +129,21 @@ public class MassiveItemPrizeTest : MonoBehaviour
                 if (itemList.Count == 3)
                 {
                     generatedThreeItemsGroupCounter++;
-                    int threeItemGroupTotaValue = 0;
-                    foreach (var VARIABLE in itemList)
+                    int threeItemGroupTotalValue = 0;
+                    foreach (Item groupItem in itemList)
                     {
-                        threeItemGroupTotaValue += VARIABLE.FinalPrice;
+                        threeItemGroupTotalValue += groupItem.FinalPrice;
                     }
 
-                    totalThreeItemsGroupPrice += threeItemGroupTotaValue;
-                    if (threeItemGroupTotaValue >= threeLevelProb)
+                    totalThreeItemsGroupPrice += threeItemGroupTotalValue;
+                    if (threeItemGroupTotalValue >= levelCashHighToThree)
                     {
                         winCashHighThreeItemsGroup++;
-                        totalMoneyWonCashHighThreeItemsGroup += threeItemGroupTotaValue - threeLevelProb;
+                        totalMoneyWonCashHighThreeItemsGroup += threeItemGroupTotalValue - levelCashHighToThree;
                     }
                     else
                     {
-                        totalMoneyLossCashHighThreeItemsGroup += threeLevelProb - threeItemGroupTotaValue;
+                        totalMoneyLossCashHighThreeItemsGroup += levelCashHighToThree - threeItemGroupTotalValue;
                     }
                     
                     itemList.Clear();
@@ -164,8 +164,8 @@ public class MassiveItemPrizeTest : MonoBehaviour
             toLog += "numberOfRealRareItem " + numberOfRealRareItem + "\n";
             toLog += "averageRareItemPrice " + TestUtils.GetAverageString(totalRareItemPrice, i) + "\n";
             toLog += "winningGamblesThreeToOneRare " + oneToThreeRareGambleWon + " - ( " + TestUtils.GetPercentage(oneToThreeRareGambleWon, numberOfIterations) + " )\n";
-            toLog += "averageMoneyWonInGamblesThreeToOneRare " + TestUtils.GetAverageString(totalMoneyWonOneTotThreeRareGamble, oneToThreeRareGambleWon) + " \n";
-            toLog += "averageMoneyLostInGamblesThreeToOneRare " + TestUtils.GetAverageString(totalMoneyLossOneTotThreeRareGamble, i - oneToThreeRareGambleWon) + " \n\n";
+            toLog += "averageMoneyWonInGamblesThreeToOneRare " + TestUtils.GetAverageString(totalMoneyWonOneToThreeRareGamble, oneToThreeRareGambleWon) + " \n";
+            toLog += "averageMoneyLostInGamblesThreeToOneRare " + TestUtils.GetAverageString(totalMoneyLossOneToThreeRareGamble, i - oneToThreeRareGambleWon) + " \n\n";
             
             toLog += "generatedThreeItemsGroup " + generatedThreeItemsGroupCounter + "\n";
             toLog += "averageThreeItemsGroupPrice " + TestUtils.GetAverageString(totalThreeItemsGroupPrice, generatedThreeItemsGroupCounter) + "\n";
@@ -185,8 +185,8 @@ public class MassiveItemPrizeTest : MonoBehaviour
                 counterfeitRareItemCount + "\n" +  TestUtils.GetPercentage(counterfeitRareItemCount, numberOfIterations) + "\n" +
                 numberOfRealRareItem + "\n" + TestUtils.GetAverageString(totalRareItemPrice, i) + "\n" +
                 oneToThreeRareGambleWon + "\n" + TestUtils.GetPercentage(oneToThreeRareGambleWon, numberOfIterations) + "\n" +
-                TestUtils.GetAverageString(totalMoneyWonOneTotThreeRareGamble, oneToThreeRareGambleWon) + " \n" +
-                TestUtils.GetAverageString(totalMoneyLossOneTotThreeRareGamble, i - oneToThreeRareGambleWon) + " \n" +
+                TestUtils.GetAverageString(totalMoneyWonOneToThreeRareGamble, oneToThreeRareGambleWon) + " \n" +
+                TestUtils.GetAverageString(totalMoneyLossOneToThreeRareGamble, i - oneToThreeRareGambleWon) + " \n" +
                 
                 generatedThreeItemsGroupCounter + "\n" + TestUtils.GetAverageString(totalThreeItemsGroupPrice, generatedThreeItemsGroupCounter) + "\n" +
                 winCashHighThreeItemsGroup + "\n" + TestUtils.GetPercentage(winCashHighThreeItemsGroup, generatedThreeItemsGroupCounter) + "\n" +

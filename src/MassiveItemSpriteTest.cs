@@ -20,16 +20,15 @@ public class MassiveItemSpriteTest : MonoBehaviour
         List<BaseItem> baseItemList = DatabaseManager.Instance.GetDataService().FindAllBaseItem();
         Debug.Log("Total base item are: "+baseItemList.Count);
         
-        // Counts the base items whose sprite is missing.
-        int it = 0;
+        int missingSpriteCount = 0;
         foreach (BaseItem baseItem in baseItemList)
         {
             if (AssetBundleManager.Instance.GetItemSprite(baseItem.SpriteName) == null)
             {
                 Debug.LogError("Sprite name "+baseItem.SpriteName+" not found for base item "+TextManager.LocalizedItemName(baseItem.Id));
-                it++;
+                missingSpriteCount++;
             }
         }    
-        Debug.Log("ItemSpriteTest ended with "+it+" error(s)");
+        Debug.Log("ItemSpriteTest ended with "+missingSpriteCount+" error(s)");
     }
 }

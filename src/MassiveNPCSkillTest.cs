@@ -20,9 +20,9 @@ public class MassiveNPCSkillTest : MonoBehaviour
         }
         int time = System.Environment.TickCount;
         // Each level gets its own fresh tally and its own log entry.
-        foreach (var level in System.Enum.GetValues(typeof(PCLevel)))
+        foreach (PCLevel level in System.Enum.GetValues(typeof(PCLevel)))
         {
-            GenerateNPCs((PCLevel)level);
+            GenerateNPCs(level);
         }
         Debug.Log("Total time in ms: " + (System.Environment.TickCount - time));
     }
@@ -30,21 +30,20 @@ public class MassiveNPCSkillTest : MonoBehaviour
     private void GenerateNPCs(PCLevel level)
     {
         int numberOfIterationDone = 0;
-        Dictionary<int, int> npcSkillOccurrencies = new Dictionary<int, int>();
+        Dictionary<int, int> greedOccurrencies = new Dictionary<int, int>();
         int impatientCount = 0;
         int patientCount = 0;
         while (numberOfIterationDone < numberOfIterations)
         {
             NPC newNpc = NPCGeneratorService.generateNewNPC(level, NPCType.SELLER);
-            // Greed is the only skill tallied here, despite the dictionary name.
-            int skill = newNpc.Greed;
-            if (npcSkillOccurrencies.ContainsKey(skill))
+            int greed = newNpc.Greed;
+            if (greedOccurrencies.ContainsKey(greed))
             {
-                npcSkillOccurrencies[skill] = npcSkillOccurrencies[skill] + 1;
+                greedOccurrencies[greed] = greedOccurrencies[greed] + 1;
             }
             else
             {
-                npcSkillOccurrencies[skill] = 1;
+                greedOccurrencies[greed] = 1;
             }
             if (newNpc.Impatient)
             {
@@ -56,19 +55,19 @@ public class MassiveNPCSkillTest : MonoBehaviour
             }
             numberOfIterationDone++;
         }
-        LogResults(level, npcSkillOccurrencies, impatientCount, patientCount);
+        LogResults(level, greedOccurrencies, impatientCount, patientCount);
     }
 
-    private void LogResults(PCLevel progressionLevel, Dictionary<int, int> npcSkillOccurrencies, int impatientCount, int patientCount)
+    private void LogResults(PCLevel progressionLevel, Dictionary<int, int> greedOccurrencies, int impatientCount, int patientCount)
     {
         // Sorted by Greed value so the log reads in ascending order.
-        var sortedDict = from entry in npcSkillOccurrencies orderby entry.Key ascending select entry;
+        var sortedDict = from entry in greedOccurrencies orderby entry.Key ascending select entry;
 
         string output = "Generated " + numberOfIterations + " NPCs for level " + progressionLevel + "!\n\n";
-        foreach (KeyValuePair<int, int> item in sortedDict)
+        foreach (KeyValuePair<int, int> entry in sortedDict)
         {
             // Percentages are taken against numberOfIterations, so all Greed lines add up to 100%.
-            output += "NPC Greed " + item.Key + " occurred " + item.Value + " times (" + TestUtils.GetPercentage(item.Value, numberOfIterations) + ")\n";
+            output += "NPC Greed " + entry.Key + " occurred " + entry.Value + " times (" + TestUtils.GetPercentage(entry.Value, numberOfIterations) + ")\n";
         }
         output += "NPC Impatient true occurred " + impatientCount + " times (" + TestUtils.GetPercentage(impatientCount, numberOfIterations) + ")\n";
         output += "NPC Impatient false occurred " + patientCount + " times (" + TestUtils.GetPercentage(patientCount, numberOfIterations) + ")\n";

@@ -24,10 +24,9 @@ public class MassiveTreasureItemTest : MonoBehaviour
         // reset between rolls.
         Item item = ItemGeneratorService.generateFixedItem(itemId, Quality.GOOD);
         int startingPrice = item.FinalPrice;
-        List<int> employeeLevelList = new List<int> { 1, 2, 3 };
-        int[] employeeLevel = employeeLevelList.ToArray();
+        int[] employeeLevels = { 1, 2, 3 };
 
-        foreach (int level in employeeLevel)
+        foreach (int level in employeeLevels)
         {
             int numberOfIterationDone = 0;
             // Starting at int.MaxValue lets the first roll always set the minimum.

@@ -50,8 +50,8 @@ public class TestShopTable : MonoBehaviour
 
     public void ConditionsButton()
     {
-        // Cycles through Quality values 0 to 3, then back to 0.
-        conditionsId = conditionsId < 3 ? ++conditionsId : 0;
+        // Cycles through Quality values 0 to VERY_GOOD, then back to 0.
+        conditionsId = conditionsId < (int)Quality.VERY_GOOD ? ++conditionsId : 0;
 
         ItemAsset.SetConditionSprite((Quality)conditionsId, conditions);
     }

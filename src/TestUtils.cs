@@ -23,19 +23,19 @@ public static class TestUtils
         }
         if (rounded)
         {
-            return Mathf.RoundToInt(((float)totalSumOfOccurrencies) / ((float)totalNumberOfEntries));
+            return Mathf.RoundToInt(((float)totalSumOfOccurrencies) / totalNumberOfEntries);
         }
-        return ((float)totalSumOfOccurrencies) / ((float)totalNumberOfEntries);
+        return ((float)totalSumOfOccurrencies) / totalNumberOfEntries;
     }
 
     public static string GetPercentage(int occurrencies, int totalNumberOfEntries)
     {
         // Returns a value such as "25%" for 250 of 1000.
-        return ((float)occurrencies / (float)totalNumberOfEntries * 100) + "%";
+        return ((float)occurrencies / totalNumberOfEntries * 100) + "%";
     }
 
     public static string GetPercentage(long occurrencies, long totalNumberOfEntries)
     {
-        return ((float)occurrencies / (float)totalNumberOfEntries * 100) + "%";
+        return ((float)occurrencies / totalNumberOfEntries * 100) + "%";
     }
 }
