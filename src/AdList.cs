@@ -103,52 +103,52 @@ public class AdList : MonoBehaviour
             GameObject newAd = Instantiate(NPCAdPrefab);
             newAd.GetComponent<EmployeeAdAsset>().Initialize(employee);
             // Passing false keeps the prefab's local layout instead of its world position.
-            newAd.transform.SetParent(GetFirstFreePosition(), false);
+            newAd.transform.SetParent(GetRandomFreeAdPosition(), false);
         }
 
         foreach (BaseShop baseShopOption in GameManager.Instance.Game.ShopAdList)
         {
             GameObject newAd = Instantiate(shopAdPrefab);
             newAd.GetComponent<ShopForRentAdAsset>().Initialize(baseShopOption);
-            newAd.transform.SetParent(GetFirstFreePosition(), false);
+            newAd.transform.SetParent(GetRandomFreeAdPosition(), false);
         }
 
         foreach (DirectEvent directEvent in GameManager.Instance.Game.EventAdList)
         {
             GameObject newAd = Instantiate(eventAdPrefab);
             newAd.GetComponent<EventAdAsset>().Initialize(directEvent);
-            newAd.transform.SetParent(GetFirstFreePosition(), false);
+            newAd.transform.SetParent(GetRandomFreeAdPosition(), false);
         }
 
         foreach (RewardEvent rewardEvent in GameManager.Instance.Game.RewardAdList)
         {
             GameObject newAd = Instantiate(rewardAdPrefab);
             newAd.GetComponent<RewardAdAsset>().Initialize(rewardEvent);
-            newAd.transform.SetParent(GetFirstFreePosition(), false);
+            newAd.transform.SetParent(GetRandomFreeAdPosition(), false);
         }
 
         foreach (AuctionEvent auctionEvent in GameManager.Instance.Game.AuctionAdList)
         {
             GameObject newAd = Instantiate(auctionAdPrefab);
             newAd.GetComponent<AuctionAdAsset>().Initialize(auctionEvent);
-            newAd.transform.SetParent(GetFirstFreePosition(), false);
+            newAd.transform.SetParent(GetRandomFreeAdPosition(), false);
         }
 
         foreach (Article article in GameManager.Instance.Game.DummyAdList)
         {
             GameObject newAd = Instantiate(dummyAdPrefab);
             newAd.GetComponent<DummyAdAsset>().Initialize(article);
-            newAd.transform.SetParent(GetFirstFreePosition(), false);
+            newAd.transform.SetParent(GetRandomFreeAdPosition(), false);
         }
     }
 
     /// <summary>
     /// Get random ad position
     /// </summary>
-    private Transform GetFirstFreePosition()
+    private Transform GetRandomFreeAdPosition()
     {
-        // Despite the method name, the slot is chosen at random; the "AdPosition" child objects
-        // are assumed to be numbered 1 to TOTAL_ARTICLE_SLOTS.
+        // The slot is chosen at random; the "AdPosition" child objects are assumed to be numbered
+        // 1 to TOTAL_ARTICLE_SLOTS.
         currentPosition = GetNextRandomFreePosition();
 
         return GetComponent<Transform>().Find("AdPosition" + currentPosition).GetComponent<Transform>();
