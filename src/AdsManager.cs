@@ -306,7 +306,7 @@ public class AdsManager : MonoBehaviour {
         if (adMobInterstitialVideo != null) {
             // Close handlers are detached so a reused handler cannot fire twice for one ad.
             adMobInterstitialVideo.OnAdClosed -= HandleAdMobInterstitialClosedForRentShop;
-            adMobInterstitialVideo.OnAdClosed -= HandleAdMobInterstitialClosedForEndWeek;
+            adMobInterstitialVideo.OnAdClosed -= HandleAdMobInterstitialClosedForEndDay;
             adMobInterstitialVideo.Destroy();
         }
 
@@ -486,7 +486,7 @@ public class AdsManager : MonoBehaviour {
 
         // Check if video was loaded
         if (AdMobAdIsReady(isInterstitial: true)) {
-            adMobInterstitialVideo.OnAdClosed += HandleAdMobInterstitialClosedForEndWeek;
+            adMobInterstitialVideo.OnAdClosed += HandleAdMobInterstitialClosedForEndDay;
             adMobInterstitialVideo.Show();
         } else {
             // Test connection for platform different than desktop Editor
@@ -503,7 +503,7 @@ public class AdsManager : MonoBehaviour {
         }
     }
 
-    public void HandleAdMobInterstitialClosedForEndWeek(System.Object sender, EventArgs args) {
+    public void HandleAdMobInterstitialClosedForEndDay(System.Object sender, EventArgs args) {
         AnalyticsService.AdShown(AnalyticsService.AdType.I_END_DAY);
         // Setting the flag also resets the 240 second timer in ContinueAfterAd.
         interstitialEndDayShown = true;
