@@ -53,7 +53,7 @@ public class GPGWindowCanvas : MonoBehaviour
             loginLogoutLabel.text = TextManager.GPGLogin(loggedIn);
 
             // Update buttons
-            loginLogoutButtonObject.GetComponent<Button>().interactable = SetLoginLogoutButtonInteractable(loggedIn);
+            loginLogoutButtonObject.GetComponent<Button>().interactable = IsLoginLogoutButtonInteractable(loggedIn);
             achievementsButton.interactable = loggedIn;
             leaderboardsButton.interactable = GameServicesManager.Instance.LeaderboardButtonIsOk();
             uploadToCloudButton.interactable = GameServicesManager.Instance.UploadCloudButtonIsOk();
@@ -64,7 +64,7 @@ public class GPGWindowCanvas : MonoBehaviour
         }
     }
 
-    bool SetLoginLogoutButtonInteractable(bool isLoggedIn)
+    bool IsLoginLogoutButtonInteractable(bool isLoggedIn)
     {
         //secondary condition as in "login/logout not allowed if already logged in" on platforms
         //whose Social.localUser cannot distinguish between authenticated and nonAuthenticated
