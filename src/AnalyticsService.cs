@@ -46,7 +46,7 @@ public class AnalyticsService {
 			new Parameter("sumOfSkills", sumOfSkills),
 			new Parameter("shopId", shopId),
 			new Parameter("totalInvItems", totalInvItems),
-			new Parameter("timePlayed", (long)Mathf.CeilToInt(timePlayed))
+			new Parameter("timePlayed", Mathf.CeilToInt(timePlayed))
 		};
 		FirebaseAnalytics.LogEvent("WIN_GAME", AAParameters);
 	}
@@ -146,7 +146,7 @@ public class AnalyticsService {
 			new Parameter("totalInvItems", totalInvItems),
 			new Parameter("totalItemsSold", totalItemsSold),
 			new Parameter("totalItemsBought", totalItemsBought),
-			new Parameter("timePlayed", (long)Mathf.CeilToInt(timePlayed))
+			new Parameter("timePlayed", Mathf.CeilToInt(timePlayed))
 		};
 		FirebaseAnalytics.LogEvent(eventName, AAParameters);
 	}
