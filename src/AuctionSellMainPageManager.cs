@@ -61,10 +61,10 @@ public class AuctionSellMainPageManager : MonoBehaviour {
         ClearAllItems();
         int firstItemToDisplay = VISIBLE_ITEMS_PER_PAGE * (currentPage - 1);
         int lastItemToDisplay = Mathf.Min(firstItemToDisplay + VISIBLE_ITEMS_PER_PAGE, sellableItemsList.Count);
-        int itemPosion = 0;
+        int itemPosition = 0;
         for (int i = firstItemToDisplay; i < lastItemToDisplay; i++) {
-            PopulateItemAsset(itemPosion, sellableItemsList.ElementAt(i));
-            itemPosion++;
+            PopulateItemAsset(itemPosition, sellableItemsList.ElementAt(i));
+            itemPosition++;
         }
     }
 
