@@ -104,9 +104,9 @@ public class AuctionPageManager : MonoBehaviour {
         PopulateStorageDetails(); 
         int totalItemsFinalPrice = 0;
         int totalNpcFinalPrice = 0;
-        foreach (NPC item in itemsList) {
-            totalItemsFinalPrice += item.Item.FinalPrice;
-            totalNpcFinalPrice += item.FinalPrice;
+        foreach (NPC npc in itemsList) {
+            totalItemsFinalPrice += npc.Item.FinalPrice;
+            totalNpcFinalPrice += npc.FinalPrice;
         }
         InitializeAuctionValues(totalItemsFinalPrice, totalNpcFinalPrice);
         GenerateUsersList();
