@@ -40,10 +40,10 @@ public class AuctionCanvasManager : MonoBehaviour
     /// Must be called before any other member. It caches the AudioSource and the ad whose auction
     /// type drives page choice and colours.
     /// </summary>
-    public void Initialize(AuctionAdAsset auction)
+    public void Initialize(AuctionAdAsset auctionAd)
     {
         sfx = GetComponent<AudioSource>();
-        currentAuctionAd = auction;
+        currentAuctionAd = auctionAd;
 
         ClearPages();
 
@@ -51,11 +51,11 @@ public class AuctionCanvasManager : MonoBehaviour
         // reads the type from it.
         SetColorByAuctionType(this.transform.Find("ComputerDisplay/Bordo").gameObject, false);
 
-        switch (auction.AuctionEvent.AuctionType)
+        switch (auctionAd.AuctionEvent.AuctionType)
         {
             case AuctionType.TO_BUY:
                 buyMainPage.SetActive(true);
-                buyMainPage.GetComponent<AuctionBuyMainPageManager>().Initialize(auction.AuctionEvent.ItemsNumber);
+                buyMainPage.GetComponent<AuctionBuyMainPageManager>().Initialize(auctionAd.AuctionEvent.ItemsNumber);
                 AnalyticsService.AuctionBuyStartSession(); //for analytics
                 break;
             case AuctionType.TO_SELL:
@@ -65,12 +65,12 @@ public class AuctionCanvasManager : MonoBehaviour
                 break;
             case AuctionType.TO_BUY_STORAGE:
                 buyStorageMainPage.SetActive(true);
-                buyStorageMainPage.GetComponent<AuctionBuyStorageMainPageManager>().Initialize(auction.AuctionEvent.ItemsNumber);
+                buyStorageMainPage.GetComponent<AuctionBuyStorageMainPageManager>().Initialize(auctionAd.AuctionEvent.ItemsNumber);
                 break;
             // An unhandled type logs an error and returns before the ad is marked as read, so that
             // ad stays clickable.
             default:
-                Debug.LogError("AuctionType non gestito - " + auction.AuctionEvent.AuctionType.ToString());
+                Debug.LogError("AuctionType non gestito - " + auctionAd.AuctionEvent.AuctionType.ToString());
                 return;
         }
 
