@@ -12,5 +12,5 @@ public class AuctionSell
     [SerializeField]    private int itemOnAcutionSellingPrice = 0;
 
     public InventoryItem ItemOnAuction { get => itemOnAuction; set => itemOnAuction = value; }
-    public int ItemOnAcutionSellingPrice { get => itemOnAcutionSellingPrice; set => itemOnAcutionSellingPrice = value; }
+    public int ItemOnAuctionSellingPrice { get => itemOnAcutionSellingPrice; set => itemOnAcutionSellingPrice = value; }
 }

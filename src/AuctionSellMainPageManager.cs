@@ -176,7 +176,7 @@ public class AuctionSellMainPageManager : MonoBehaviour {
         NPC npc = GenerateNewAuctionNPC(GameManager.Instance.Game.Level, inventoryItemToSell.Item);
         AuctionSell auctionSell = new AuctionSell();
         auctionSell.ItemOnAuction = inventoryItemToSell;
-        auctionSell.ItemOnAcutionSellingPrice = GetNpcMaxBid(npc.FinalPrice);
+        auctionSell.ItemOnAuctionSellingPrice = GetNpcMaxBid(npc.FinalPrice);
         GameManager.Instance.Game.CurrentAuctionSell = auctionSell;
         ShopManager.Instance.RemoveItem(inventoryItemToSell);
         auctionManager.SellItemOkPopup();

@@ -296,7 +296,7 @@ public class DirectEventService
             case EventEffect.SELL_FROM_AUCTION:
                 // Relies on CurrentAuctionSell still being set; AuctionSellResultService clears it
                 // only after this call.
-                GameManager.Instance.Sell(GameManager.Instance.Game.CurrentAuctionSell.ItemOnAuction, GameManager.Instance.Game.CurrentAuctionSell.ItemOnAcutionSellingPrice, false, false);
+                GameManager.Instance.Sell(GameManager.Instance.Game.CurrentAuctionSell.ItemOnAuction, GameManager.Instance.Game.CurrentAuctionSell.ItemOnAuctionSellingPrice, false, false);
 
                 return null;
 

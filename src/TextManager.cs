@@ -623,7 +623,7 @@ public static class TextManager
         string itemName = LocalizedItemName(auctionSell.ItemOnAuction.Item.BaseItem.Id);
         if (auctionSell.ItemOnAuction.Item.Authentic)
         {
-            return Format("auctionSellResultSold", itemName, Utils.GetLocalizedStringForMoney(auctionSell.ItemOnAcutionSellingPrice));
+            return Format("auctionSellResultSold", itemName, Utils.GetLocalizedStringForMoney(auctionSell.ItemOnAuctionSellingPrice));
         }
         return Format("auctionSellResultFake", itemName);
     }

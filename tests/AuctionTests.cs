@@ -188,7 +188,7 @@ public class AuctionTests
 
         AuctionSell sale = game.CurrentAuctionSell;
         Assert.Equal(sellable[0].Id, sale.ItemOnAuction.Id);
-        Assert.True(sale.ItemOnAcutionSellingPrice > 0);
+        Assert.True(sale.ItemOnAuctionSellingPrice > 0);
         Assert.DoesNotContain(sellable[0].Id, InventoryIds());
         Assert.Equal(cash, game.Cash);
         Assert.Equal(TextManager.GetAuctionItemSoldOnAuctionTitle(), Shown(Monitor + "/AlertWindow/title"));
@@ -202,7 +202,7 @@ public class AuctionTests
         Assert.Equal(20, game.Day);
         Assert.Null(game.CurrentAuctionSell);
         Assert.Contains(game.WindowList, w => w.Title == TextManager.AuctionSellResultTitle() && w.Description == result);
-        Assert.Equal(sale.ItemOnAcutionSellingPrice, game.GameStats.GetStats(GameStatType.ITEMS_SOLD_EARNINGS).DailyTotal);
+        Assert.Equal(sale.ItemOnAuctionSellingPrice, game.GameStats.GetStats(GameStatType.ITEMS_SOLD_EARNINGS).DailyTotal);
     }
 
     [Fact]
@@ -304,7 +304,7 @@ public class AuctionTests
         Assert.Equal(19, game.Day);
         InventoryItem fake = game.Shop.InventoryList[0];
         fake.Item.Authentic = false;
-        game.CurrentAuctionSell = new AuctionSell { ItemOnAuction = fake, ItemOnAcutionSellingPrice = 500 };
+        game.CurrentAuctionSell = new AuctionSell { ItemOnAuction = fake, ItemOnAuctionSellingPrice = 500 };
         Assert.False(AuctionSellResultService.IsTimeForAuctionSellResult());
 
         game.IncrementDay();
@@ -313,7 +313,7 @@ public class AuctionTests
         StartDayWindowData window = AuctionSellResultService.GenerateAuctionSellResultEvent();
         Assert.Equal(cash, game.Cash);
         Assert.Equal(reputation - 15, game.Reputation);
-        Assert.Equal(TextManager.AuctionSellResultDescription(new AuctionSell { ItemOnAuction = fake, ItemOnAcutionSellingPrice = 500 }), window.Description);
+        Assert.Equal(TextManager.AuctionSellResultDescription(new AuctionSell { ItemOnAuction = fake, ItemOnAuctionSellingPrice = 500 }), window.Description);
         Assert.Null(game.CurrentAuctionSell);
         Assert.False(AuctionSellResultService.IsTimeForAuctionSellResult());
     }
