@@ -168,8 +168,7 @@ public class AuctionAdWindowCanvas : MonoBehaviour
         // A close from the ad flow passes true and opens no auction.
         if (!byCloseButton)
         {
-            GameObject auctionCanvasObj = Instantiate(auctionCanvas);
-            auctionCanvasObj.GetComponent<AuctionCanvasManager>().Initialize(auctionAd);
+            Instantiate(auctionCanvas).GetComponent<AuctionCanvasManager>().Initialize(auctionAd);
         }
     }
 
