@@ -94,8 +94,8 @@ public class NPCGeneratorService
         }
 
         // Also reached when active is true and the switch above gets an index outside 0..3.
-        int possibleEmployees = Utils.getRandomIndexForList(4);
-        switch (possibleEmployees)
+        int passiveEmployeeIndex = Utils.getRandomIndexForList(4);
+        switch (passiveEmployeeIndex)
         {
             case 0:
                 return EmployeeType.CLERK;
@@ -211,10 +211,10 @@ public class NPCGeneratorService
             distributionWeights.Add(weight);
         }
 
-        int randomGreedSum = RandomFromDistribution.RandomChoiceFollowingDistribution(distributionWeights);
+        int greedIndex = RandomFromDistribution.RandomChoiceFollowingDistribution(distributionWeights);
 
         // The chosen index 0..6 maps to a greed of -3..3.
-        return MINIMUM_NPC_SKILL_VALUE + randomGreedSum;
+        return MINIMUM_NPC_SKILL_VALUE + greedIndex;
     }
 
     private static bool generateNPCTrait()
