@@ -473,9 +473,9 @@ public class NPCRenderer:MonoBehaviour
 
         slotList = npcCompleteSlotList.ToList();
 
-        NPCModel m;
-        NPCSpriteSlot s;
-        int sp;
+        NPCModel model;
+        NPCSpriteSlot spriteSlot;
+        int spritePosition;
 
         // Body is always neutral with index 0 and is never offered to a trait.
         npc.ModelPositions[(int)NPCSpriteSlot.BODY] = NPCModel.NEUTRALE;
@@ -494,46 +494,46 @@ public class NPCRenderer:MonoBehaviour
         // TRASANDATO. For example, competence -2 places TRASANDATO on two different random slots.
         while(competence != 0)
         {
-            s = NPCSpriteSlot.BODY;
+            spriteSlot = NPCSpriteSlot.BODY;
             bool increment = (competence > 0);
-            m = GetNPCModel(NPCSkill.COMPETENCE, increment);
-            s = GetRandomSpriteSlotByNPCModel(m);
-            sp = GetSpritePosition(npc.Generality.Sex, s, m);
-            npc.ModelPositions[(int)s] = m;
-            npc.SpritePositions[(int)s] = sp;
+            model = GetNPCModel(NPCSkill.COMPETENCE, increment);
+            spriteSlot = GetRandomSpriteSlotByNPCModel(model);
+            spritePosition = GetSpritePosition(npc.Generality.Sex, spriteSlot, model);
+            npc.ModelPositions[(int)spriteSlot] = model;
+            npc.SpritePositions[(int)spriteSlot] = spritePosition;
 
             // Steps toward zero from either sign so the loop ends: 3 becomes 2, -3 becomes -2.
             competence -= (increment)?1:-1;
-            RemoveSpriteSlot(s);
+            RemoveSpriteSlot(spriteSlot);
         }
 
         // Runs at most once, because collector is cleared inside the body.
         while(collector)
         {
-            m = GetNPCModel(NPCSkill.COLLECTOR);
-            s = GetRandomSpriteSlotByNPCModel(m);
-            sp = GetSpritePosition(npc.Generality.Sex, s, m);
-            npc.ModelPositions[(int)s] = m;
-            npc.SpritePositions[(int)s] = sp;
+            model = GetNPCModel(NPCSkill.COLLECTOR);
+            spriteSlot = GetRandomSpriteSlotByNPCModel(model);
+            spritePosition = GetSpritePosition(npc.Generality.Sex, spriteSlot, model);
+            npc.ModelPositions[(int)spriteSlot] = model;
+            npc.SpritePositions[(int)spriteSlot] = spritePosition;
 
             collector = false;
-            RemoveSpriteSlot(s);
+            RemoveSpriteSlot(spriteSlot);
         }
 
         // Positive greed places PREZIOSO, negative RIBELLE, one slot per unit, as in the
         // competence loop.
         while(greed != 0)
         {
-            s = NPCSpriteSlot.BODY;
+            spriteSlot = NPCSpriteSlot.BODY;
             bool increment = (greed > 0);
-            m = GetNPCModel(NPCSkill.GREED, increment);
-            s = GetRandomSpriteSlotByNPCModel(m);
-            sp = GetSpritePosition(npc.Generality.Sex, s, m);
-            npc.ModelPositions[(int)s] = m;
-            npc.SpritePositions[(int)s] = sp;
+            model = GetNPCModel(NPCSkill.GREED, increment);
+            spriteSlot = GetRandomSpriteSlotByNPCModel(model);
+            spritePosition = GetSpritePosition(npc.Generality.Sex, spriteSlot, model);
+            npc.ModelPositions[(int)spriteSlot] = model;
+            npc.SpritePositions[(int)spriteSlot] = spritePosition;
 
             greed -= (increment)?1:-1;
-            RemoveSpriteSlot(s);
+            RemoveSpriteSlot(spriteSlot);
         }
 
         //fill the remaining sprite slots
@@ -541,9 +541,9 @@ public class NPCRenderer:MonoBehaviour
         {
             // Slots no trait claimed get the neutral model. A slot with no neutral art gets index
             // -1, which GetSprite turns into null.
-            s = slotList.ElementAt(i);
-            npc.ModelPositions[(int)s] = NPCModel.NEUTRALE;
-            npc.SpritePositions[(int)s] = GetSpritePosition(npc.Generality.Sex, s, NPCModel.NEUTRALE);
+            spriteSlot = slotList.ElementAt(i);
+            npc.ModelPositions[(int)spriteSlot] = NPCModel.NEUTRALE;
+            npc.SpritePositions[(int)spriteSlot] = GetSpritePosition(npc.Generality.Sex, spriteSlot, NPCModel.NEUTRALE);
         }
 
         // Reset so the next NPC draws its own tone instead of reusing this one.
@@ -585,13 +585,13 @@ public class NPCRenderer:MonoBehaviour
     /// </summary>
     private NPCSpriteSlot GetRandomSpriteSlotByNPCModel(NPCModel model)
     {
-        NPCSpriteSlot[] npcSsArray = GetAnticontextByNPCModel(model);
+        NPCSpriteSlot[] anticontext = GetAnticontextByNPCModel(model);
 
         // Filters a copy so the removal does not change slotList; the chosen slot is removed
         // afterwards by RemoveSpriteSlot.
         List<NPCSpriteSlot> tmpSlotList = slotList.ToList();
 
-        tmpSlotList.RemoveAll(x => npcSsArray.Contains(x));
+        tmpSlotList.RemoveAll(x => anticontext.Contains(x));
 
         if (tmpSlotList.Count == 0) {
             string errorMessage = "NpcRenderer - Error generating slot, empty list when subtracting anticontext";
@@ -669,10 +669,10 @@ public class NPCRenderer:MonoBehaviour
     /// </summary>
     public Sprite GetSprite(Sex gender, NPCSpriteSlot spriteSlot, NPCModel model, int position)
     {
-        Sprite[] sa = GetSpriteArray(gender, spriteSlot, model);
-        if(sa.Count() > 0 && position != -1)
+        Sprite[] spriteArray = GetSpriteArray(gender, spriteSlot, model);
+        if(spriteArray.Count() > 0 && position != -1)
         {
-            return sa[position];
+            return spriteArray[position];
         }
         else
         {
