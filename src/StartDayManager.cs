@@ -128,9 +128,9 @@ public class StartDayManager : MonoBehaviour {
 	}
 
 	public void ClearJournal () {
-		GameObject[] JournalArticles = GameObject.FindGameObjectsWithTag ("JournalArticle");
-		foreach (GameObject Journal in JournalArticles) {
-			Destroy (Journal);
+		GameObject[] journalArticles = GameObject.FindGameObjectsWithTag ("JournalArticle");
+		foreach (GameObject journalArticle in journalArticles) {
+			Destroy (journalArticle);
 		}
 	}
 
