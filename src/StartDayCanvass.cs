@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Start-of-day journal and shop sign; several private and public methods here are presumably
-/// driven by animation events.
+/// Start-of-day journal and shop sign; the journal's exit animation calls the private ClearCartello
+/// and OpenShop as events.
 /// </summary>
 public class StartDayCanvass : MonoBehaviour
 {
@@ -65,8 +65,8 @@ public class StartDayCanvass : MonoBehaviour
     }
 
     /// <summary>
-    /// Reached from outside this class only, since no shown code calls it; clears the journal
-    /// before switching to the main game.
+    /// Called by an animation event of the journal's exit; clears the journal before switching
+    /// to the main game.
     /// </summary>
     private void OpenShop()
     {
