@@ -24,7 +24,7 @@ public class EmployeeFireWindowCanvas : MonoBehaviour {
         GameObject.Destroy(this.gameObject);
         FindObjectOfType<StartDayCanvass>().PlayFireSound();
         ShopManager.Instance.Fire(employee);
-        FindObjectOfType<TaccuinoWindowCanvas>().Initialize(1, false);
+        FindObjectOfType<TaccuinoWindowCanvas>().Initialize((int)TaccuinoMode.EMPLOYEE, false);
     }
 
     public void CancelButton()

@@ -122,19 +122,19 @@ public class TaccuinoWindowCanvas : MonoBehaviour {
         page = 1;
         switch (mode)
         {
-            case 1:
+            case (int)TaccuinoMode.EMPLOYEE:
                 // employee
                 pageTotal = Mathf.Max(Mathf.CeilToInt((float)(ShopManager.Instance.TotalEmployeeList().Count) / ITEMS_PER_PAGE), page);
                 break;
-            case 2:
+            case (int)TaccuinoMode.INVENTORY:
                 // items
                 pageTotal = Mathf.Max(Mathf.CeilToInt((float)(GameManager.Instance.Game.Shop.InventoryList.Count) / ITEMS_PER_PAGE), page);
                 break;
-            case 3:
+            case (int)TaccuinoMode.PC:
                 // pc
                 pageTotal = 1 + Mathf.Max(Mathf.CeilToInt((float)(GameManager.Instance.Game.GetVisibleEncounterOutcomeListCount()) / (ITEMS_PER_PAGE * PCStory.STORIES_PER_PAGE)), page);
                 break;
-            case 4:
+            case (int)TaccuinoMode.WORLD:
                 // Page 1 shows one event block beside shop info; later pages show two blocks. With
                 // EVENTS_PER_PAGE 3 and 10 events: 1 + ceil(7/6) = 3 pages.
                 pageTotal = 1 + ((GameManager.Instance.Game.DirectEventList.Count > EventsWorldDetails.EVENTS_PER_PAGE) ? Mathf.Max(Mathf.CeilToInt((float)(GameManager.Instance.Game.DirectEventList.Count - EventsWorldDetails.EVENTS_PER_PAGE) / (ITEMS_PER_PAGE * EventsWorldDetails.EVENTS_PER_PAGE)), page) : 0);
@@ -154,21 +154,21 @@ public class TaccuinoWindowCanvas : MonoBehaviour {
             listNextButton.SetActive(true);
         }
 
-        if (mode == 1 && !OptionsService.IsTutorialTipHidden(TutorialTip.EMPLOYEES)) {
+        if (mode == (int)TaccuinoMode.EMPLOYEE && !OptionsService.IsTutorialTipHidden(TutorialTip.EMPLOYEES)) {
             Instantiate(AssetBundleManager.Instance.GetTutorialWindow()).GetComponent<TutorialWindowCanvas>()
                 .Initialize(TutorialTip.EMPLOYEES);
         }
 
-        if (mode == 2 && !OptionsService.IsTutorialTipHidden(TutorialTip.INVENTORY)) {
+        if (mode == (int)TaccuinoMode.INVENTORY && !OptionsService.IsTutorialTipHidden(TutorialTip.INVENTORY)) {
             Instantiate(AssetBundleManager.Instance.GetTutorialWindow()).GetComponent<TutorialWindowCanvas>()
                 .Initialize(TutorialTip.INVENTORY);
         }
 
-        if (mode == 3 && !OptionsService.IsTutorialTipHidden(TutorialTip.PG_DETAILS)) {
+        if (mode == (int)TaccuinoMode.PC && !OptionsService.IsTutorialTipHidden(TutorialTip.PG_DETAILS)) {
             Instantiate(AssetBundleManager.Instance.GetTutorialWindow()).GetComponent<TutorialWindowCanvas>()
                 .Initialize(TutorialTip.PG_DETAILS);
         }
-        if (mode == 4 && !OptionsService.IsTutorialTipHidden(TutorialTip.EVENTS)) {
+        if (mode == (int)TaccuinoMode.WORLD && !OptionsService.IsTutorialTipHidden(TutorialTip.EVENTS)) {
             Instantiate(AssetBundleManager.Instance.GetTutorialWindow()).GetComponent<TutorialWindowCanvas>()
                 .Initialize(TutorialTip.EVENTS);
         }
@@ -193,7 +193,7 @@ public class TaccuinoWindowCanvas : MonoBehaviour {
         sfx.clip = taccuinoSound;
         Utils.PlayEffectAudioSource(sfx);
 
-        Initialize(1, true);
+        Initialize((int)TaccuinoMode.EMPLOYEE, true);
     }
 
     public void InventoryButton()
@@ -201,7 +201,7 @@ public class TaccuinoWindowCanvas : MonoBehaviour {
         sfx.clip = taccuinoSound;
         Utils.PlayEffectAudioSource(sfx);
 
-        Initialize(2, true);
+        Initialize((int)TaccuinoMode.INVENTORY, true);
     }
 
     public void PCButton()
@@ -209,7 +209,7 @@ public class TaccuinoWindowCanvas : MonoBehaviour {
         sfx.clip = taccuinoSound;
         Utils.PlayEffectAudioSource(sfx);
 
-        Initialize(3, true);
+        Initialize((int)TaccuinoMode.PC, true);
     }
 
     public void WorldButton()
@@ -217,7 +217,7 @@ public class TaccuinoWindowCanvas : MonoBehaviour {
         sfx.clip = taccuinoSound;
         Utils.PlayEffectAudioSource(sfx);
 
-        Initialize(4, true);
+        Initialize((int)TaccuinoMode.WORLD, true);
     }
 
     /// <summary>
@@ -226,7 +226,7 @@ public class TaccuinoWindowCanvas : MonoBehaviour {
     /// </summary>
     private void ButtonsUpdate(int mode)
     {
-        if (mode == 1)
+        if (mode == (int)TaccuinoMode.EMPLOYEE)
         {
             employeesButton.GetComponent<Button>().interactable = false;
             inventoryButton.GetComponent<Button>().interactable = true;
@@ -244,7 +244,7 @@ public class TaccuinoWindowCanvas : MonoBehaviour {
             worldInactive.SetActive(true);
         }
 
-        if (mode == 2)
+        if (mode == (int)TaccuinoMode.INVENTORY)
         {
             employeesButton.GetComponent<Button>().interactable = true;
             inventoryButton.GetComponent<Button>().interactable = false;
@@ -262,7 +262,7 @@ public class TaccuinoWindowCanvas : MonoBehaviour {
             worldInactive.SetActive(true);
         }
 
-        if (mode == 3)
+        if (mode == (int)TaccuinoMode.PC)
         {
             employeesButton.GetComponent<Button>().interactable = true;
             inventoryButton.GetComponent<Button>().interactable = true;
@@ -280,7 +280,7 @@ public class TaccuinoWindowCanvas : MonoBehaviour {
             worldInactive.SetActive(true);
         }
 
-        if (mode == 4)
+        if (mode == (int)TaccuinoMode.WORLD)
         {
             employeesButton.GetComponent<Button>().interactable = true;
             inventoryButton.GetComponent<Button>().interactable = true;
@@ -371,7 +371,7 @@ public class TaccuinoWindowCanvas : MonoBehaviour {
         // the freshly reset slots.
         ClearPage();
 
-        if (mode == 1)
+        if (mode == (int)TaccuinoMode.EMPLOYEE)
         {
             List<Employee> employeeList = ShopManager.Instance.TotalEmployeeList();
             // Page 2 with 2 per page covers indices 2 and 3; stop clamps a short last page.
@@ -393,7 +393,7 @@ public class TaccuinoWindowCanvas : MonoBehaviour {
             }
         }
 
-        if (mode == 2)
+        if (mode == (int)TaccuinoMode.INVENTORY)
         {
             int start = ITEMS_PER_PAGE * (page - 1);
             List<InventoryItem> itemList = GameManager.Instance.Game.Shop.InventoryList;
@@ -413,7 +413,7 @@ public class TaccuinoWindowCanvas : MonoBehaviour {
             }
         }
 
-        if (mode == 3)
+        if (mode == (int)TaccuinoMode.PC)
         {
             if (page == 1) 
             {
@@ -439,7 +439,7 @@ public class TaccuinoWindowCanvas : MonoBehaviour {
             }
         }
 
-        if (mode == 4)
+        if (mode == (int)TaccuinoMode.WORLD)
         {
             if (page == 1)
             {

@@ -18,10 +18,10 @@ public class TrashItemWindowCanvas : MonoBehaviour
         TaccuinoWindowCanvas taccuinoWindow = FindObjectOfType<TaccuinoWindowCanvas>();
         taccuinoWindow.Sfx.clip = trashSound;
         Utils.PlayEffectAudioSource(taccuinoWindow.Sfx);
-        // The notebook is reopened on page 2 after the item is removed, so the list no longer
-        // shows that item.
+        // The notebook is reopened on the inventory page after the item is removed, so the list no
+        // longer shows that item.
         Destroy(gameObject);
         ShopManager.Instance.RemoveItem(this.item);
-        taccuinoWindow.Initialize(2);
+        taccuinoWindow.Initialize((int)TaccuinoMode.INVENTORY);
     }
 }
