@@ -316,7 +316,7 @@ public class ShopManager : MonoBehaviour
     {
         // Quality is clamped to the range 0..3, so a change can never leave the enum range; for
         // example, quality 1 plus 3 gives 3.
-        inventoryItem.Item.Quality = (Quality)Mathf.Clamp((int)inventoryItem.Item.Quality + value, 0, 3);
+        inventoryItem.Item.Quality = (Quality)Mathf.Clamp((int)inventoryItem.Item.Quality + value, (int)Quality.TERRIBLE, (int)Quality.VERY_GOOD);
         // The final price must be recomputed before the new estimate, because the estimate reads
         // the item's price.
         inventoryItem.Item.AssignFinalPrice();
