@@ -130,9 +130,7 @@ public class EmployeeRecord : MonoBehaviour
             {
                 GameObject window = Instantiate(EmployeeFireWindowPrefab);
 
-                EmployeeFireWindowCanvas efwc = window.GetComponent<EmployeeFireWindowCanvas>();
-
-                efwc.Initialize(employee);
+                window.GetComponent<EmployeeFireWindowCanvas>().Initialize(employee);
 
                 buttonPressed = false;
             }
@@ -140,9 +138,7 @@ public class EmployeeRecord : MonoBehaviour
             {
                 GameObject window = Instantiate(EmployeeStopTaskWindowPrefab);
 
-                EmployeeStopTaskWindowCanvas esw = window.GetComponent<EmployeeStopTaskWindowCanvas>();
-
-                esw.Initialize(task, gameObject);
+                window.GetComponent<EmployeeStopTaskWindowCanvas>().Initialize(task, gameObject);
 
                 buttonPressed = false;
             }
