@@ -189,10 +189,10 @@ public class TableGameInfo : MonoBehaviour
     private IEnumerator IEInventoryButton()
     {
         GetComponent<Animator>().SetTrigger("taccuinoMGGoOut");
-        // Waits until the animation sets IsIn to false, then opens the notebook on page 2.
+        // Waits until the animation sets IsIn to false, then opens the notebook on the inventory page.
         yield return new WaitUntil(() => !isIn);
         taccuinoWindow.SetActive(true);
-        taccuinoWindow.GetComponent<TaccuinoWindowCanvas>().Initialize(2, true);
+        taccuinoWindow.GetComponent<TaccuinoWindowCanvas>().Initialize((int)TaccuinoMode.INVENTORY, true);
         taccuinoWindow.GetComponent<TaccuinoWindowCanvas>().TaccuinoGo();
     }
 }
