@@ -601,7 +601,7 @@ public class DataService
         List<float> DIRECT_EVENT_WEIGHT_LIST = new List<float>();
         foreach (DirectEvent directEvent in result)
         {
-            DIRECT_EVENT_WEIGHT_LIST.Add((float)directEvent.Frequency);
+            DIRECT_EVENT_WEIGHT_LIST.Add(directEvent.Frequency);
         }
 
         int randomIndex = RandomFromDistribution.RandomChoiceFollowingDistribution(DIRECT_EVENT_WEIGHT_LIST);

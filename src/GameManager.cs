@@ -450,7 +450,7 @@ public class GameManager : MonoBehaviour
 	public static void PrintErrorWindow (string message, string analyticsCode)
 	{
 		GameObject gameObject;
-		gameObject = Instantiate (AssetBundleManager.Instance.GetGenericBigWindow ()) as GameObject;
+		gameObject = Instantiate (AssetBundleManager.Instance.GetGenericBigWindow ());
 		Debug.LogError (message);
 		AnalyticsService.ReportError (analyticsCode, message);
 		gameObject.GetComponent<GenericWindow> ().PrintOnWindow ("- ERROR -", message, false, false);
