@@ -598,13 +598,13 @@ public class DataService
 
         // The weights are added in the same order as result, so the index that is drawn points at
         // the matching event.
-        List<float> DIRECT_EVENT_WEIGHT_LIST = new List<float>();
+        List<float> directEventWeightList = new List<float>();
         foreach (DirectEvent directEvent in result)
         {
-            DIRECT_EVENT_WEIGHT_LIST.Add(directEvent.Frequency);
+            directEventWeightList.Add(directEvent.Frequency);
         }
 
-        int randomIndex = RandomFromDistribution.RandomChoiceFollowingDistribution(DIRECT_EVENT_WEIGHT_LIST);
+        int randomIndex = RandomFromDistribution.RandomChoiceFollowingDistribution(directEventWeightList);
 
         return result.ElementAt(randomIndex);
     }

@@ -119,12 +119,12 @@ public class Game
     {
         get
         {
-            int shopReputation = 0;
+            int shopFamePoints = 0;
             if (Shop != null && Shop.BaseShop != null)
             {
-                shopReputation = Shop.BaseShop.FamePoints;
+                shopFamePoints = Shop.BaseShop.FamePoints;
             }
-            return Pc.SumOfCharacteristics + shopReputation;
+            return Pc.SumOfCharacteristics + shopFamePoints;
         }
     }
     public PCLevel Level { get { return PCLevelMethods.GetLevel(FamePoints); } }
