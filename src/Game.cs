@@ -307,7 +307,7 @@ public class Game
     {
         completedEncounterIdList.Add(encounterId);
         lastEncounterDay = day;
-        nextEncounterDay = -1;
+        nextEncounterDay = EncounterService.RESET_NEXT_ENCOUNTER_DAY;
     }
 
     public bool HasCompletedEncounter(int encounterId)
