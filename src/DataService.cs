@@ -341,13 +341,11 @@ public class DataService
             sex = Utils.coinToss() ? Sex.Male : Sex.Female;
         }
 
-        string name = this.FindRandomGeneralityNameBySex((Sex)sex);
-        g.Name = name;
+        g.Name = this.FindRandomGeneralityNameBySex((Sex)sex);
 
         g.Sex = (Sex)sex;
 
-        string surname = this.FindRandomGeneralitySurname();
-        g.Surname = surname;
+        g.Surname = this.FindRandomGeneralitySurname();
 
         return g;
     }
@@ -373,14 +371,12 @@ public class DataService
 
     public List<BaseItem> FindAllBaseItem()
     {
-        var allRows = _connection.Table<BaseItem>().ToList();
-        return allRows;
+        return _connection.Table<BaseItem>().ToList();
     }
 
     public BaseItem FindBaseItem(int id)
     {
-        var result = _connection.Table<BaseItem>().Where(x => x.Id == id).First();
-        return result;
+        return _connection.Table<BaseItem>().Where(x => x.Id == id).First();
     }
 
     /// <summary>
@@ -424,45 +420,37 @@ public class DataService
             result.RemoveAll(x => holidayItemsToBeRemoved.Contains(x.Id));
         }
 
-        var res = result.ElementAt(Utils.getRandomIndexForList(result.Count));
-
-        return res;
+        return result.ElementAt(Utils.getRandomIndexForList(result.Count));
     }
 
     public List<BaseItem> FindAllBaseItemByRarity(Rarity rarity)
     {
-        var result = _connection.Table<BaseItem>().Where(x => x.Rarity.Equals(rarity)).ToList();
-        return result;
+        return _connection.Table<BaseItem>().Where(x => x.Rarity.Equals(rarity)).ToList();
     }
 
     public List<ItemContext> GetAllItemContext()
     {
-        var allRows = _connection.Table<ItemContext>().ToList();
-        return allRows;
+        return _connection.Table<ItemContext>().ToList();
     }
 
     public List<ItemPersonality> GetAllItemPersonality()
     {
-        var allRows = _connection.Table<ItemPersonality>().ToList();
-        return allRows;
+        return _connection.Table<ItemPersonality>().ToList();
     }
 
     public ItemContext FindItemContext(int id)
     {
-        var result = _connection.Table<ItemContext>().Where(x => x.Id == id).First();
-        return result;
+        return _connection.Table<ItemContext>().Where(x => x.Id == id).First();
     }
 
     public ItemPersonality FindItemPersonality(int id)
     {
-        var result = _connection.Table<ItemPersonality>().Where(x => x.Id == id).First();
-        return result;
+        return _connection.Table<ItemPersonality>().Where(x => x.Id == id).First();
     }
 
     public List<ItemContext> FindAllItemContextByRarity(Rarity rarity)
     {
-        var result = _connection.Table<ItemContext>().Where(x => x.Rarity.Equals(rarity)).ToList();
-        return result;
+        return _connection.Table<ItemContext>().Where(x => x.Rarity.Equals(rarity)).ToList();
     }
 
     /// <summary>
@@ -471,9 +459,8 @@ public class DataService
     /// </summary>
     public List<ItemContext> FindAllItemContextByRarityForYearRange(Rarity rarity, int yearMin, int yearMax)
     {
-        var result = _connection.Table<ItemContext>()
+        return _connection.Table<ItemContext>()
             .Where(x => x.Rarity.Equals(rarity) && x.YearMin <= yearMax && x.YearMax >= yearMin).ToList();
-        return result;
     }
 
     public ItemContext FindRandomContextOfRarity(Rarity rarity, int yearMin, int yearMax)
@@ -490,17 +477,15 @@ public class DataService
 
     public List<ItemPersonality> FindAllItemPersonalityByRarity(Rarity rarity)
     {
-        var result = _connection.Table<ItemPersonality>().Where(x => x.Rarity.Equals(rarity)).ToList();
-        return result;
+        return _connection.Table<ItemPersonality>().Where(x => x.Rarity.Equals(rarity)).ToList();
     }
 
     public List<ItemPersonality> FindAllItemPersonalityByRarityForYearMin(Rarity rarity, int yearMin)
     {
         // Only the end year is checked, so any personality still active at yearMin qualifies,
         // however early it started.
-        var result = _connection.Table<ItemPersonality>()
+        return _connection.Table<ItemPersonality>()
             .Where(x => x.Rarity.Equals(rarity) && x.YearMax >= yearMin).ToList();
-        return result;
     }
 
     public ItemPersonality FindRandomPersonalityOfRarity(Rarity rarity, int yearMin)
@@ -548,14 +533,12 @@ public class DataService
 
     public Article FindArticle(int id)
     {
-        var result = _connection.Table<Article>().Where(x => x.Id == id).First();
-        return result;
+        return _connection.Table<Article>().Where(x => x.Id == id).First();
     }
 
     public int CountAllArticle()
     {
-        var count = _connection.Table<Article>().Count();
-        return count;
+        return _connection.Table<Article>().Count();
     }
 
     /// <summary>
@@ -572,14 +555,12 @@ public class DataService
 
     public List<DirectEvent> FindAllDirectEvent()
     {
-        var allRows = _connection.Table<DirectEvent>().ToList();
-        return allRows;
+        return _connection.Table<DirectEvent>().ToList();
     }
 
     public DirectEvent FindDirectEvent(int id)
     {
-        var result = _connection.Table<DirectEvent>().Where(x => x.Id == id).First();
-        return result;
+        return _connection.Table<DirectEvent>().Where(x => x.Id == id).First();
     }
 
     public DirectEvent FindRandomDirectEvent(List<EventCondition> eventConditions, bool isPositive, bool inWindow)
