@@ -32,10 +32,10 @@ public class CharCustomizationCanvas : MonoBehaviour {
     public void IncrementChar(string caratteristica)
     {
         Slider slider = GameObject.Find(TextManager.ToUpperCaseFirstLetter(caratteristica)).GetComponentInChildren<Slider>();
-        int newValue = Mathf.RoundToInt(slider.value);
+        int currentValue = Mathf.RoundToInt(slider.value);
         // The cap is checked against the value before adding. For example, with a cap of 5, a
         // value of 4 may rise to 5, and a value of 5 is refused.
-        if (pointsLeft >= 1 && newValue < PCManager.MAXIMUM_STARTING_POINTS_IN_SKILL)
+        if (pointsLeft >= 1 && currentValue < PCManager.MAXIMUM_STARTING_POINTS_IN_SKILL)
         {
             slider.value += 1;
             pointsLeft--;
