@@ -8,6 +8,6 @@ public class CanvasResolutionRegulator : MonoBehaviour
         float resolutionRatio = (float)Screen.width / (float)Screen.height;
         // Screens wider than 16:9 (about 1.7778) match height, and narrower ones match width, so
         // the layout never overflows sideways.
-        this.GetComponent<CanvasScaler>().matchWidthOrHeight = resolutionRatio > 1.7777778f ? 1f : 0f;
+        this.GetComponent<CanvasScaler>().matchWidthOrHeight = resolutionRatio > GlobalConstants.DEFAULT_ASPECT_RATIO ? 1f : 0f;
     }
 }
