@@ -555,13 +555,13 @@ public class ItemGeneratorService {
     }
 
     private static bool GenerateItemAuthenticity(Rarity rarity) {
-        float authenticityPilsenerBonus = 0f;
+        float counterfeitEventModifier = 0f;
         if (GameManager.Instance != null) {
             // The event modifier is a percentage and lowers the chance of being authentic. For
             // example, a value of 10 subtracts 0.1.
-            authenticityPilsenerBonus = GameManager.Instance.GetDirectEventModifier(EventEffect.FALSE_MOD) / 100f;
+            counterfeitEventModifier = GameManager.Instance.GetDirectEventModifier(EventEffect.FALSE_MOD) / 100f;
         }
 
-        return Utils.probabilityCheck(rarity.getAuthenticProbabilityRange() - authenticityPilsenerBonus);
+        return Utils.probabilityCheck(rarity.getAuthenticProbabilityRange() - counterfeitEventModifier);
     }
 }
