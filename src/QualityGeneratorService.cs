@@ -13,7 +13,7 @@ public class QualityGeneratorService
     {
         if (minimumQuality !=null && maximumQuality != null)
         {
-            if((Quality)minimumQuality == (Quality) maximumQuality)
+            if(minimumQuality == maximumQuality)
             {
                 return (Quality) minimumQuality;
             }

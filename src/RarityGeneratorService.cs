@@ -32,7 +32,7 @@ public class RarityGeneratorService
     {
         if (minimumRarity != null && maximumRarity != null)
         {
-            if ((Rarity)minimumRarity == (Rarity)maximumRarity)
+            if (minimumRarity == maximumRarity)
             {
                 return (Rarity)minimumRarity;
             }

@@ -98,7 +98,7 @@ public class ItemGeneratorService {
     public static Item generateFixedItem(int id, Quality? quality = null, int contextId = 0, int personalityId = 0, int dating = 0, bool authentic = true, int finalPrice = 0) {
         Item newItem = new Item();
 
-        newItem.Quality = (Quality)((quality != null) ? (Quality)quality : Quality.GOOD);
+        newItem.Quality = (quality != null) ? (Quality)quality : Quality.GOOD;
 
         newItem.BaseItem = getFixedBaseItem(id);
 
