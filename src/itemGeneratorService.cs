@@ -56,9 +56,7 @@ public class ItemGeneratorService {
 
         newItem.Quality = quality != null ? (Quality)quality : QualityGeneratorService.GenerateItemQuality(progressionLevel);
 
-        BaseItem extractedBaseItem = generateBaseItem(progressionLevel, minimumRarity, maximumRarity);
-
-        newItem.BaseItem = extractedBaseItem;
+        newItem.BaseItem = generateBaseItem(progressionLevel, minimumRarity, maximumRarity);
 
         AssignSpecialFeature(newItem, isStartingItem, progressionLevel);
 
