@@ -128,20 +128,20 @@ public class ArticleGeneratorService
             return articleList;
         }
 
-        int channelIdCount = DatabaseManager.Instance.GetDataService().CountAllArticle();
-        List<int> channelIdList = new List<int>();
-        for (int i = 1; i <= channelIdCount; i++)
+        int articleIdCount = DatabaseManager.Instance.GetDataService().CountAllArticle();
+        List<int> articleIdList = new List<int>();
+        for (int i = 1; i <= articleIdCount; i++)
         {
-            channelIdList.Add(i);
+            articleIdList.Add(i);
         }
 
         while (articleList.Count != size)
         {
-            int element = Utils.getRandomIndexForList(channelIdList.Count);
+            int element = Utils.getRandomIndexForList(articleIdList.Count);
             articleList.Add(DatabaseManager.Instance.GetDataService()
-                .FindArticle(channelIdList.ElementAt(element)));
+                .FindArticle(articleIdList.ElementAt(element)));
             // Removing the drawn id keeps later draws from repeating an article.
-            channelIdList.RemoveAt(element);
+            articleIdList.RemoveAt(element);
         }
 
         return articleList;
