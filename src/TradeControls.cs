@@ -33,7 +33,7 @@ public class TradeControls : MonoBehaviour
     public void SetupCounterOfferSlider()
     {
         TradeManager tradeInstance = TradeManager.Instance;
-        int NPCOffer;
+        int initialPrice;
         NPC npc = tradeInstance.TradeService.Npc;
         int playerCash = GameManager.Instance.Game.Cash;
         
@@ -45,41 +45,41 @@ public class TradeControls : MonoBehaviour
             {
                 if (tradeInstance.TradeService.Trade.PcOffer == -1)
                 {
-                    NPCOffer = Mathf.Min(tradeInstance.TradeService.Trade.Offer, playerCash);
+                    initialPrice = Mathf.Min(tradeInstance.TradeService.Trade.Offer, playerCash);
                 } else {
-                    NPCOffer = tradeInstance.TradeService.Trade.PcOffer;
+                    initialPrice = tradeInstance.TradeService.Trade.PcOffer;
                 }
             }
             else
             {
-                NPCOffer = Mathf.Min(tradeInstance.EstimatedPrice, playerCash);
+                initialPrice = Mathf.Min(tradeInstance.EstimatedPrice, playerCash);
             }
         } else {
             if (tradeInstance.TradeService.Trade.Offer > -1)
             {
                 if (tradeInstance.TradeService.Trade.PcOffer == -1)
                 {
-                    NPCOffer = tradeInstance.TradeService.Trade.Offer;
+                    initialPrice = tradeInstance.TradeService.Trade.Offer;
                 } else
                 {
-                    NPCOffer = tradeInstance.TradeService.Trade.PcOffer;
+                    initialPrice = tradeInstance.TradeService.Trade.PcOffer;
                 }
             }
             else if (tradeInstance.EstimatedPrice > 0)
             {
-                NPCOffer = tradeInstance.EstimatedPrice;
+                initialPrice = tradeInstance.EstimatedPrice;
             }
             else
             {
                 // When there is no offer and no estimate, the buyer's default is what the shop
                 // paid for this inventory item.
-                NPCOffer = ShopManager.Instance.GetPricePaid(npc.InventoryId);
+                initialPrice = ShopManager.Instance.GetPricePaid(npc.InventoryId);
             }
         }
-        // Only sellers get a lower bound, which is the player's cash rounded by increment. Buyers
+        // Only sellers get an upper bound, which is the player's cash rounded by increment. Buyers
         // use -1.
-        int minValue = npc.Type == NPCType.SELLER ? Utils.GetPriceRoundedByIncrement(playerCash, 0) : -1;
-        counterOfferDisplay.Inizialize(NPCOffer, minValue);
+        int maxOffer = npc.Type == NPCType.SELLER ? Utils.GetPriceRoundedByIncrement(playerCash, 0) : -1;
+        counterOfferDisplay.Inizialize(initialPrice, maxOffer);
     }
 
     public void DealButton()
