@@ -25,11 +25,11 @@ public class ScanWindowCanvas : MonoBehaviour
     /// isFirstSee : if this is the first display for this npc
     /// isItem : if we are displaying an item or a npc
     /// </summary>
-    /// <param name="itemToScan">The npc to show, use the bool parameter to specify if it's an item or a npc</param>
+    /// <param name="npcToScan">The npc to show, use the bool parameter to specify if it's an item or a npc</param>
     /// <param name="isItem"></param>
-    public void Initialize(NPCAsset itemToScan, bool isItem) 
+    public void Initialize(NPCAsset npcToScan, bool isItem) 
     {
-        scannedElement = itemToScan;
+        scannedElement = npcToScan;
         // This reads whether the speech balloon is still in its presentation phase. OkButton uses
         // it later to finish that phase on the first item scan.
         isFirstSee = NPCBaloon.Instance.IsPresentationSpeech;
@@ -38,19 +38,19 @@ public class ScanWindowCanvas : MonoBehaviour
         {
             // The fake verdict is copied now, so a later quick estimate only shows here after
             // UpdateScanDetailsForItem runs Initialize again.
-            fakeRecognized = itemToScan.Info.PcItemFakeRecognized;
+            fakeRecognized = npcToScan.Info.PcItemFakeRecognized;
             if (isFirstSee)
             {
                 NPCBaloon.Instance.ResetAllButtons();
             }
 
-            RenderItem(itemToScan);
-            ScannedItemDescription(itemToScan);
+            RenderItem(npcToScan);
+            ScannedItemDescription(npcToScan);
         }
         else
         {
-            RenderNPC(itemToScan);
-            ScannedNPCDescription(itemToScan);
+            RenderNPC(npcToScan);
+            ScannedNPCDescription(npcToScan);
         }
 
     }
@@ -386,12 +386,12 @@ public class ScanWindowCanvas : MonoBehaviour
             }
         }
 
-        GameObject gO = Instantiate(expertWindowPrefab);
-        CallExpertWindowCanvas callExpertWindow = gO.GetComponent<CallExpertWindowCanvas>();
+        GameObject expertWindow = Instantiate(expertWindowPrefab);
+        CallExpertWindowCanvas callExpertWindow = expertWindow.GetComponent<CallExpertWindowCanvas>();
         callExpertWindow.Initialize(newPrice, fakeDetected);
         // The message compares the expert's price with the player's earlier estimate, which is
         // stored on the visitor and is not the new price.
-        gO.GetComponent<GenericWindow>().PrintOnWindow(TextManager.CallexpertWindowTitle(), TextManager.CallExpertWindowDescription(newPrice, scannedElement.Info.PcItemEstimatedPrice, fakeDetected, TextManager.LocalizedItemName(
+        expertWindow.GetComponent<GenericWindow>().PrintOnWindow(TextManager.CallexpertWindowTitle(), TextManager.CallExpertWindowDescription(newPrice, scannedElement.Info.PcItemEstimatedPrice, fakeDetected, TextManager.LocalizedItemName(
                                                             scannedElement.Info.Npc.Item.BaseItem.Id), competenceDowngraded));
     }
 
