@@ -183,9 +183,9 @@ public class ArticleGeneratorService
 
         RewardEventTier currentTier;
         // Every enum value must be handled here; adding a tier without a case throws at runtime.
-        foreach (var tmpRewardEvent in System.Enum.GetValues(typeof(RewardEventTier)))
+        foreach (var tierValue in System.Enum.GetValues(typeof(RewardEventTier)))
         {
-            currentTier = (RewardEventTier)tmpRewardEvent;
+            currentTier = (RewardEventTier)tierValue;
             switch (currentTier)
             {
                 case RewardEventTier.CASH_1:
