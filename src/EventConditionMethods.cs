@@ -7,13 +7,13 @@ public static class EventConditionMethods
     /// Never throws: null, empty or unknown text all map to NONE, so a typo in data silently
     /// disables the condition.
     /// </summary>
-    public static EventCondition getEventCondition(string effectString)
+    public static EventCondition getEventCondition(string conditionString)
     {
         try
         {
-            if (!string.IsNullOrEmpty(effectString))
+            if (!string.IsNullOrEmpty(conditionString))
             {
-                return (EventCondition)Enum.Parse(typeof(EventCondition), effectString);
+                return (EventCondition)Enum.Parse(typeof(EventCondition), conditionString);
             }
         }
         catch (Exception e)
