@@ -132,11 +132,11 @@ public class EncounterService
 
 
         // Draws a normally distributed gap whose 95% range spans 5 to 13 days.
-        float nextEncounterDayFloat = RandomFromDistribution.RandomRangeNormalDistribution(MIN_DAYS_TO_NEW_ENCOUNTER, MAX_DAYS_TO_NEW_ENCOUNTER, RandomFromDistribution.ConfidenceLevel_e._95);
+        float daysToNextEncounterFloat = RandomFromDistribution.RandomRangeNormalDistribution(MIN_DAYS_TO_NEW_ENCOUNTER, MAX_DAYS_TO_NEW_ENCOUNTER, RandomFromDistribution.ConfidenceLevel_e._95);
         // Rounded up, so a draw of 7.2 becomes 8; on day 10 that sets NextEncounterDay to 18.
-        int nextEncounterDay = Mathf.CeilToInt(nextEncounterDayFloat);
+        int daysToNextEncounter = Mathf.CeilToInt(daysToNextEncounterFloat);
         
-        GameManager.Instance.Game.NextEncounterDay = currentDay + nextEncounterDay;    
+        GameManager.Instance.Game.NextEncounterDay = currentDay + daysToNextEncounter;    
         Debug.Log("Setting NextEncounterDay to " + GameManager.Instance.Game.NextEncounterDay);
 
         return false;
