@@ -480,15 +480,15 @@ public class EncounterService
                 GameManager.Instance.Game.AddEncounterOuctome(EncounterOutcomeMethods.GetEncounterOutcome(effectValue));
                 break;
             case DialogueChoiceEffectKey.MOD_QUEUE_2_WEEKS:
-                DirectEvent effect = new DirectEvent();
+                DirectEvent queueEvent = new DirectEvent();
                 // All MOD_QUEUE_2_WEEKS events share id -1. Adding it twice appends a second entry
                 // rather than replacing the first.
-                effect.Id = MOD_QUEUE_WEEK_EVENT_ID;
-                effect.Effect = EventEffect.QUEUE_MOD;
-                effect.ValueMax = int.Parse(effectValue);
+                queueEvent.Id = MOD_QUEUE_WEEK_EVENT_ID;
+                queueEvent.Effect = EventEffect.QUEUE_MOD;
+                queueEvent.ValueMax = int.Parse(effectValue);
                 // Lasts 14 days, matching the two weeks in the key's name.
-                effect.Life = 14;
-                GameManager.Instance.Game.DirectEventList.Add(effect);
+                queueEvent.Life = 14;
+                GameManager.Instance.Game.DirectEventList.Add(queueEvent);
                 break;
             case DialogueChoiceEffectKey.LOSE_ITEM:
                 ShopManager.Instance.RemoveRandomItem(int.Parse(effectValue));
