@@ -14,7 +14,7 @@ public class ForceLetterboxing : MonoBehaviour
         float targetaspect = (targetWidth / targetHeight);
 
         // determine the game window's current aspect ratio
-        float windowaspect = (float)Screen.width / (float)Screen.height;
+        float windowaspect = (float)Screen.width / Screen.height;
 
         // current viewport height should be scaled by this amount
         float scaleheight = windowaspect / targetaspect;
