@@ -83,7 +83,7 @@ public class AnalyticsService {
 
 		Parameter[] AAParameters = {
 			new Parameter("errorType", errorType),
-			new Parameter("errorMessage", GetMaximumLenghtString(errorMessage))
+			new Parameter("errorMessage", GetMaximumLengthString(errorMessage))
 		};
 		FirebaseAnalytics.LogEvent("ERROR", AAParameters);
 	}
@@ -248,7 +248,7 @@ public class AnalyticsService {
 		}
 		
 		Parameter[] AAParameters = {
-			new Parameter("outcome", GetMaximumLenghtString(outcome)),
+			new Parameter("outcome", GetMaximumLengthString(outcome)),
 			new Parameter("day", day),
 			new Parameter("cash", cash),
 			new Parameter("totalInvItems", totalInvItems),
@@ -357,7 +357,7 @@ public class AnalyticsService {
 	/// Null and empty strings are returned as they are. A 50-character value comes back as its
 	/// first 36 characters.
 	/// </summary>
-	private static string GetMaximumLenghtString(string value)
+	private static string GetMaximumLengthString(string value)
 	{
 		if (String.IsNullOrEmpty(value) || value.Length <= MAXIMUM_CHARS_PER_VALUE) {
 			return value;

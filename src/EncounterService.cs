@@ -477,7 +477,7 @@ public class EncounterService
                 // Analytics is recorded before the outcome is added, using cash and stock as they
                 // are right now.
                 AnalyticsService.Outcome(effectValue, GameManager.Instance.Game.Day, GameManager.Instance.Game.Cash, ShopManager.Instance.GetNumberOfItemsInInventory());
-                GameManager.Instance.Game.AddEncounterOuctome(EncounterOutcomeMethods.GetEncounterOutcome(effectValue));
+                GameManager.Instance.Game.AddEncounterOutcome(EncounterOutcomeMethods.GetEncounterOutcome(effectValue));
                 break;
             case DialogueChoiceEffectKey.MOD_QUEUE_2_WEEKS:
                 DirectEvent queueEvent = new DirectEvent();
@@ -521,7 +521,7 @@ public class EncounterService
                 ResolveBossInJail(effectValue);
                 break;
             case DialogueChoiceEffectKey.REMOVE_OUTCOME:
-                GameManager.Instance.Game.RemoveEncounterOuctome(EncounterOutcomeMethods.GetEncounterOutcome(effectValue));
+                GameManager.Instance.Game.RemoveEncounterOutcome(EncounterOutcomeMethods.GetEncounterOutcome(effectValue));
                 break;
             case DialogueChoiceEffectKey.CREATE_MAFIA_FAKE:
                 CreateFakeForMafia();

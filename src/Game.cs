@@ -254,7 +254,7 @@ public class Game
     /// <summary>
     /// Keeps each outcome at most once.
     /// </summary>
-    public void AddEncounterOuctome(EncounterOutcome encounterOutcome)
+    public void AddEncounterOutcome(EncounterOutcome encounterOutcome)
     {
         if (!encounterOutcomeList.Contains(encounterOutcome))
         {
@@ -262,7 +262,7 @@ public class Game
         }
     }
 
-    public void RemoveEncounterOuctome(EncounterOutcome encounterOutcome)
+    public void RemoveEncounterOutcome(EncounterOutcome encounterOutcome)
     {
         encounterOutcomeList.Remove(encounterOutcome);
     }

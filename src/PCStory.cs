@@ -20,19 +20,19 @@ public class PCStory : MonoBehaviour {
             // Page 2 face 1 starts at index 0, and each page holds two faces of STORIES_PER_PAGE
             // entries. For example, page 3 face 2 gives 2*3*1 + 3*1 = 9.
             int firstIndex = 2 * STORIES_PER_PAGE * (page - 2) + STORIES_PER_PAGE * (face - 1);
-            int remainig = 0;
+            int remaining = 0;
             // The last face may be partly filled. With 10 stories and firstIndex 9, only one slot
             // is written, and the other slots keep whatever text they already had.
             if(firstIndex + STORIES_PER_PAGE > storyList.Count)
             {
-                remainig = storyList.Count - firstIndex;
+                remaining = storyList.Count - firstIndex;
             }
             else
             {
-                remainig = STORIES_PER_PAGE;
+                remaining = STORIES_PER_PAGE;
             }
             
-            for (int i=0; i<remainig; i++)
+            for (int i=0; i<remaining; i++)
             {
                 GameObject story = transform.Find("Story" + i).gameObject;
                 EncounterOutcome currStory = storyList.ElementAt(firstIndex + i);

@@ -368,7 +368,7 @@ public class ScanWindowCanvas : MonoBehaviour
         if (newPrice == 0)
         {
             Instantiate(AssetBundleManager.Instance.GetGenericWindow()).GetComponent<GenericWindow>().PrintOnWindow(
-                TextManager.CallexpertWindowTitle(), TextManager.CallExpertFailWindowDescription(TextManager.LocalizedItemName(scannedElement.Info.Npc.Item.BaseItem.Id)));
+                TextManager.CallExpertWindowTitle(), TextManager.CallExpertFailWindowDescription(TextManager.LocalizedItemName(scannedElement.Info.Npc.Item.BaseItem.Id)));
             return;
         }
         bool fakeDetected = false;
@@ -391,7 +391,7 @@ public class ScanWindowCanvas : MonoBehaviour
         callExpertWindow.Initialize(newPrice, fakeDetected);
         // The message compares the expert's price with the player's earlier estimate, which is
         // stored on the visitor and is not the new price.
-        expertWindow.GetComponent<GenericWindow>().PrintOnWindow(TextManager.CallexpertWindowTitle(), TextManager.CallExpertWindowDescription(newPrice, scannedElement.Info.PcItemEstimatedPrice, fakeDetected, TextManager.LocalizedItemName(
+        expertWindow.GetComponent<GenericWindow>().PrintOnWindow(TextManager.CallExpertWindowTitle(), TextManager.CallExpertWindowDescription(newPrice, scannedElement.Info.PcItemEstimatedPrice, fakeDetected, TextManager.LocalizedItemName(
                                                             scannedElement.Info.Npc.Item.BaseItem.Id), competenceDowngraded));
     }
 

@@ -301,7 +301,7 @@ public static class TextManager
         return Format("itemDetailsPaid", Utils.GetLocalizedStringForMoney(paid));
     }
 
-    public static string CallexpertWindowTitle() { return Text("callExpertWindowTitle"); }
+    public static string CallExpertWindowTitle() { return Text("callExpertWindowTitle"); }
 
     public static string CallExpertFailWindowDescription(string itemName)
     {

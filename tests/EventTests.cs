@@ -205,7 +205,7 @@ public class EventTests
     public void ADuePriorityEncounterComesBeforeTheScheduledDayAndTheBrainwashChoiceSpendsACharge()
     {
         HostRun run = NewGame();
-        Game.AddEncounterOuctome(EncounterOutcome.POLICE2_NOT_PAID);
+        Game.AddEncounterOutcome(EncounterOutcome.POLICE2_NOT_PAID);
         while (Game.Day < 20) GameManager.Instance.StartNewDay();
         Game.NextEncounterDay = 30;
         Game.BrainwashAvailable = 1;
